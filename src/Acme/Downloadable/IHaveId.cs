@@ -1,0 +1,7 @@
+namespace Acme.Downloadable
+{
+	public interface IHaveID
+	{
+		string ID { get; }
+	}
+}

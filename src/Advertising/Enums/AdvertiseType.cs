@@ -1,0 +1,12 @@
+using UnityEngine;
+
+namespace Advertising.Enums
+{
+	public enum AdvertiseType
+	{
+		Banner,
+		Interstitital,
+		Video,
+		Native
+	}
+}

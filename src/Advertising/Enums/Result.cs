@@ -1,0 +1,16 @@
+using UnityEngine;
+
+namespace Advertising.Enums
+{
+	/// <summary>
+	/// Outcome passed to Show and Preload callbacks.
+	/// </summary>
+	public enum Result
+	{
+		Success,
+		NoInternet,
+		NoAdvertise,
+		Fail,
+		GlobalError
+	}
+}

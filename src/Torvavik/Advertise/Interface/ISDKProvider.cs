@@ -1,0 +1,7 @@
+namespace Torvavik.Advertise.Interface
+{
+	public interface ISDKProvider
+	{
+		void InitSDK();
+	}
+}
