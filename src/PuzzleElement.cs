@@ -27,6 +27,18 @@ public class PuzzleElement : RectangleObject
 		return _id;
 	}
 
+	/// <summary>
+	/// Each depth level takes three widget depths, leaving room below for a piece's shadow; depth 2
+	/// gives 9.
+	/// </summary>
+	public virtual int Depth
+	{
+		set
+		{
+			_widget.depth = (value + 1) * 3;
+		}
+	}
+
     /// <summary>
     /// Sets both width and height to the size, truncated to int, and returns the untruncated value.
     /// </summary>

@@ -1,4 +1,5 @@
 using UnityEngine;
+using Torvavik.Utils;
 
 
 namespace Acme.Downloadable.Models

@@ -118,7 +118,7 @@ namespace Assets.Scripts.Puzzle
             var camBounds = new Vector2(gameCamera.pixelRect.width * PuzzleGame.Game.UI.NGUIUIManager.GetUIRoot().activeHeight / gameCamera.pixelRect.height,
                (float)PuzzleGame.Game.UI.NGUIUIManager.GetUIRoot().activeHeight) * gameCamera.orthographicSize;
 
-            var minMapBounds = (Vector3)-mapBounds / 2f;
+            var minMapBounds = (Vector3)(-mapBounds) / 2f;
             var maxMapBounds = (Vector3)mapBounds / 2f;
             // When the view covers the whole map on an axis it is centred; otherwise the camera is
             // kept so its edges stay inside the map.

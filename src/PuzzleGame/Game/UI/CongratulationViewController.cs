@@ -1,7 +1,7 @@
 using Acme.Downloadable;
 using System.Collections.Generic;
 using Acme.Downloadable.Models;
-using Acme.Downloadable.Models.ContentEnums;
+using static Acme.Downloadable.Models.ContentEnums;
 using Torvavik.Analytics;
 using SmartLocalization;
 using UnityEngine;

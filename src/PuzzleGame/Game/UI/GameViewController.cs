@@ -3,13 +3,10 @@ using System.Collections.Generic;
 using Acme.Downloadable;
 using Torvavik.Analytics;
 using Torvavik.Advertise;
-using Shared.Commands;
 using UnityEngine;
 using Shared.Engine.UI;
 using UnityEngine.SceneManagement;
 using Acme.Downloadable.Models;
-using PackResourceBundle =
-    System.Collections.Generic.KeyValuePair<string, Shared.Utils.QueueExecDecorator<Shared.Commands.CallbackCommand>>;
 using ResourceBundleKey = System.String;
 
 namespace PuzzleGame.Game.UI

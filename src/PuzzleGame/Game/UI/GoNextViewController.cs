@@ -4,7 +4,6 @@ using System.IO;
 using Torvavik.Advertise;
 using Torvavik.Analytics;
 using Torvavik.Utils;
-using PuzzleGame.Game.Settings.Language;
 using SmartLocalization;
 using Shared.Engine.UI;
 using UnityEngine;

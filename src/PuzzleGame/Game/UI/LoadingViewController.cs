@@ -1,8 +1,6 @@
-using PuzzleGame.Game.Settings.Language;
 using SmartLocalization;
 using Shared.Engine.UI;
 using PuzzleGame.Game;
-using Torvavik.Downloadable.UI;
 using Torvavik.Utils;
 
 namespace PuzzleGame.Game.UI

@@ -2,24 +2,15 @@ using System.Collections;
 using System.Collections.Generic;
 using Acme.Downloadable;
 using Acme.Downloadable.Models;
-using Acme.Downloadable.UI;
 using Torvavik.Analytics;
-using Torvavik.Connection;
-using Torvavik.Downloadable.UI;
-using Torvavik.Shop;
-using Torvavik.Shop.Models;
 using Torvavik.Utils;
-using Puzzle.Utils;
-using PuzzleGame.Game.Singleton;
-using PuzzleGame.Game.UI.Menu.Puzzle;
+using Utils = Torvavik.Utils.Utils;
 using SmartLocalization;
 using UnityEngine;
 using Shared.Engine.UI;
-using PuzzleGame.Game.Settings.Language;
 using WaitForEndOfFrame = UnityEngine.WaitForEndOfFrame;
 using WaitForSeconds = UnityEngine.WaitForSeconds;
 using Torvavik.Advertise;
-using Torvavik.AnalyticsService;
 
 namespace PuzzleGame.Game.UI
 {
@@ -35,7 +26,7 @@ namespace PuzzleGame.Game.UI
         private static CrossPromoShop m_crossPromo = null;
 
 		public MainMenuViewController() {
-            viewObject = NGUITools.AddChild(this.m_uiRoot.gameObject, PrefabsManager.LoadPrefab(PrefabsManager.PREFABS_FEATURES.MAIN_MENU_VIEW));
+            viewObject = NGUITools.AddChild(m_uiRoot.gameObject, PrefabsManager.LoadPrefab(PrefabsManager.PREFABS_FEATURES.MAIN_MENU_VIEW));
             this.viewBase = this.viewObject.GetComponent<MainMenuView>();
 			viewBase.pageBuilder.Init();
 			// A stored value of 1 means the video unlock has already been earned, so the lock

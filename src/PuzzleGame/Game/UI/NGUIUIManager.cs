@@ -2,7 +2,6 @@ using UnityEngine;
 using Shared.Engine.UI;
 using PuzzleGame.Game;
 using PuzzleGame.Game.UI;
-using PuzzleGame.Game.Settings.Language;
 using SmartLocalization;
 
 namespace PuzzleGame.Game.UI

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using Acme.Downloadable.Models;
 using Torvavik.Advertise;
 using Torvavik.Analytics;
-using Torvavik.Downloadable.UI;
 using Torvavik.Utils;
 using UnityEngine;
 using Shared.Engine.UI;

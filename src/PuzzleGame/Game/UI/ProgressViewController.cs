@@ -1,10 +1,8 @@
 using UnityEngine;
 using Shared.Engine.UI;
 using PuzzleGame.Game;
-using Torvavik.Downloadable.UI;
 using Torvavik.Analytics;
 using Torvavik.Utils;
-using Torvavik.Shop;
 
 namespace PuzzleGame.Game.UI
 {

@@ -1,10 +1,8 @@
 using System.Collections;
 using System.Collections.Generic;
-using PuzzleGame.Game.Settings.Language;
 using SmartLocalization;
 using Shared.Engine.UI;
 using UnityEngine;
-using Torvavik.Shop;
 using Torvavik.Advertise;
 using Torvavik.Analytics;
 

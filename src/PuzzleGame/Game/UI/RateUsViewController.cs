@@ -1,6 +1,5 @@
 using Acme.Downloadable;
 using Torvavik.Utils;
-using PuzzleGame.Shared.Extra;
 using Shared.Engine.UI;
 using UnityEngine;
 

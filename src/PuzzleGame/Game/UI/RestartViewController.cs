@@ -1,7 +1,5 @@
 using Acme.Downloadable.Models;
 using Torvavik.Analytics;
-using PuzzleGame.Shared.Extra;
-using PuzzleGame.Shared.Models;
 using Shared.Engine.UI;
 using UnityEngine;
 using UnityEngine.SceneManagement;

@@ -1,8 +1,7 @@
 using Acme.Downloadable;
 using Acme.Downloadable.Models;
 using Torvavik.Analytics;
-using PuzzleGame.Shared.Extra;
-using PuzzleGame.Shared.Models;
+using Torvavik.Utils;
 using Shared.Engine.UI;
 using SmartLocalization;
 using System;

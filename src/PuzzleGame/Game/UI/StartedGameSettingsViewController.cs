@@ -1,10 +1,8 @@
 using Acme.Downloadable;
 using Acme.Downloadable.Models;
-using Acme.Downloadable.Models.ContentEnums;
+using static Acme.Downloadable.Models.ContentEnums;
 using Torvavik.Analytics;
 using Torvavik.Advertise;
-using PuzzleGame.Shared.Extra;
-using PuzzleGame.Shared.Models;
 using Shared.Engine.UI;
 using SmartLocalization;
 using System.Collections;

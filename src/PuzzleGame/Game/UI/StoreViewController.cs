@@ -1,7 +1,5 @@
 using Acme.Downloadable;
 using Acme.Downloadable.Models;
-using PuzzleGame.Shared.Extra;
-using PuzzleGame.Shared.Models;
 using Shared.Engine.UI;
 using UnityEngine;
 

@@ -1,0 +1,29 @@
+// Stand-in for NGUI's UIEventListener: a component that turns the input messages its GameObject receives into delegate calls.
+using UnityEngine;
+
+public class UIEventListener : MonoBehaviour
+{
+    public delegate void VoidDelegate(GameObject go);
+    public delegate void BoolDelegate(GameObject go, bool state);
+    public delegate void VectorDelegate(GameObject go, Vector2 delta);
+
+    public VoidDelegate onClick;
+    public BoolDelegate onPress;
+    public VoidDelegate onDragStart;
+    public VectorDelegate onDrag;
+    public VoidDelegate onDragEnd;
+
+    void OnClick() { if (onClick != null) onClick(gameObject); }
+    void OnPress(bool isPressed) { if (onPress != null) onPress(gameObject, isPressed); }
+    void OnDragStart() { if (onDragStart != null) onDragStart(gameObject); }
+    void OnDrag(Vector2 delta) { if (onDrag != null) onDrag(gameObject, delta); }
+    void OnDragEnd() { if (onDragEnd != null) onDragEnd(gameObject); }
+
+    // Finds the listener on the object, adding one when there is none.
+    public static UIEventListener Get(GameObject go)
+    {
+        var listener = go.GetComponent<UIEventListener>();
+        if (listener == null) listener = go.AddComponent<UIEventListener>();
+        return listener;
+    }
+}
