@@ -56,8 +56,8 @@ public abstract class UIRect : MonoBehaviour
         get
         {
             var c = localCorners;
-            var t = transform;
-            for (int i = 0; i < 4; i++) c[i] = t.TransformPoint(c[i]);
+            Matrix4x4 m = transform.localToWorldMatrix;
+            for (int i = 0; i < 4; i++) c[i] = m.MultiplyPoint3x4(c[i]);
             return c;
         }
     }
@@ -65,8 +65,13 @@ public abstract class UIRect : MonoBehaviour
     // Midpoints of the left, top, right and bottom sides, in the space of relativeTo (world when null).
     public virtual Vector3[] GetSides(Transform relativeTo)
     {
-        var c = worldCorners;
-        if (relativeTo != null) for (int i = 0; i < 4; i++) c[i] = relativeTo.InverseTransformPoint(c[i]);
+        var c = localCorners;
+        if (relativeTo != transform)
+        {
+            Matrix4x4 m = transform.localToWorldMatrix;
+            if (relativeTo != null) m = relativeTo.worldToLocalMatrix * m;
+            for (int i = 0; i < 4; i++) c[i] = m.MultiplyPoint3x4(c[i]);
+        }
         return new[] { (c[0] + c[1]) * 0.5f, (c[1] + c[2]) * 0.5f, (c[2] + c[3]) * 0.5f, (c[0] + c[3]) * 0.5f };
     }
 
