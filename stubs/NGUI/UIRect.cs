@@ -68,11 +68,27 @@ public abstract class UIRect : MonoBehaviour
         var c = localCorners;
         if (relativeTo != transform)
         {
-            Matrix4x4 m = transform.localToWorldMatrix;
-            if (relativeTo != null) m = relativeTo.worldToLocalMatrix * m;
+            Matrix4x4 m = Relative(transform, relativeTo);
             for (int i = 0; i < 4; i++) c[i] = m.MultiplyPoint3x4(c[i]);
         }
         return new[] { (c[0] + c[1]) * 0.5f, (c[1] + c[2]) * 0.5f, (c[2] + c[3]) * 0.5f, (c[0] + c[3]) * 0.5f };
+    }
+
+    // The matrix taking points from the local space of 'from' to that of 'to' (world when null), through their nearest common ancestor.
+    public static Matrix4x4 Relative(Transform from, Transform to)
+    {
+        Transform common = null;
+        for (var a = from; a != null && common == null; a = a.parent)
+            for (var b = to; b != null; b = b.parent)
+                if (ReferenceEquals(a, b)) { common = a; break; }
+        return ToAncestor(to, common).inverse * ToAncestor(from, common);
+    }
+
+    static Matrix4x4 ToAncestor(Transform t, Transform ancestor)
+    {
+        Matrix4x4 m = Matrix4x4.identity;
+        for (; t != null && !ReferenceEquals(t, ancestor); t = t.parent) m = Matrix4x4.TRS(t.localPosition, t.localRotation, t.localScale) * m;
+        return m;
     }
 
     public virtual void ParentHasChanged() { }

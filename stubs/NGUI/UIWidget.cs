@@ -230,7 +230,7 @@ public class UIWidget : UIRect
             if (rect != null) sides = rect.GetSides(par);
             else
             {
-                Vector3 p = par != null ? par.InverseTransformPoint(a.target.position) : a.target.position;
+                Vector3 p = Relative(a.target, par).MultiplyPoint3x4(Vector3.zero);
                 sides = new[] { p, p, p, p };
             }
         }
