@@ -182,7 +182,7 @@ public class PiecesGroup
         {
              // Rotated: the grid distance between the two home cells, turned by the current angle,
              // must equal the on-field distance.
-             return (victim.getCoordinates() - _piece.getCoordinates() == PuzzleGrid.RotateCoordinates(-_piece.pieceRotation.CurrentRotationInDegrees, PuzzleGrid.indexToCoordinates(victim.getID() - _piece.getID())));
+             return (victim.getCoordinates() - _piece.getCoordinates() == PuzzleGrid.RotateCoordinates(-_piece.pieceRotation.CurrentRotationInDegrees, PuzzleGrid.indexToCoordinates(victim.getID()) - PuzzleGrid.indexToCoordinates(_piece.getID())));
         }
     }
 

@@ -14,20 +14,19 @@ namespace Scenes
         {
             P("Prefabs/UI/Loading", r =>
             {
-                LoadingView v = r.AddComponent<LoadingView>();
-                v.Overlay = Build.Overlay(r);
-                Build.Label(r, "Text", "loadingText");
+                // The navigation root: a backdrop, shown while no screen is stacked.
+                r.AddComponent<LoadingView>().Overlay = Build.Widget<UISprite>(r, "Overlay", 1280, 720).gameObject;
             });
             P("Prefabs/UI/Loader", r =>
             {
                 r.AddComponent<Loader>();
-                Build.Overlay(r);
+                Build.Widget<UISprite>(r, "Overlay", 1280, 720);
                 Build.Label(r, "Text", "loadingText");
             });
             P("Prefabs/UI/Game/ProgressView", r =>
             {
                 ProgressView v = r.AddComponent<ProgressView>();
-                Build.Overlay(r);
+                Build.Widget<UISprite>(r, "Overlay", 1280, 720);
                 Build.Label(r, "Text", "loadingText", 0f, -120f);
                 v.reporter = new UI2DSprite[8];
                 for (int i = 0; i < v.reporter.Length; i++)

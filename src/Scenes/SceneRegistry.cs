@@ -29,8 +29,9 @@ namespace Scenes
         }
 
         /// <summary>
-        /// The menu scene; returns the UIRoot's GameObject. Every Awake here reads only what is
-        /// built before it (ServiceLocator its Camera).
+        /// The menu scene; returns the UIRoot's GameObject. Components are added in an order in
+        /// which every Awake reads only what is added before it (ServiceLocator its Camera,
+        /// GameScaler the ServiceLocator, Puzzle all of the board and the AdvertiseManager).
         /// </summary>
         private static GameObject BuildMenu()
         {

@@ -13,8 +13,6 @@ public class EventDelegate
 
     public bool isValid { get { return mCallback != null; } }
 
-    public void Set(Callback call) { mCallback = call; }
-
     public bool Execute()
     {
         if (mCallback == null) return false;

@@ -1,4 +1,4 @@
-// Stand-in for NGUI's helpers NGUITools, NGUIMath and RealTime: child creation, destruction, activity checks, widget bounds, unscaled time.
+// Stand-in for NGUI's helpers NGUITools, NGUIMath and RealTime: adding a prefab under a parent, destruction, activity checks, widget bounds, unscaled time.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -23,24 +23,6 @@ public static class NGUITools
         return go;
     }
 
-    public static GameObject AddChild(GameObject parent)
-    {
-        var go = new GameObject("GameObject");
-        if (parent != null)
-        {
-            go.transform.SetParent(parent.transform, false);
-            go.layer = parent.layer;
-        }
-        return go;
-    }
-
-    public static T AddChild<T>(GameObject parent) where T : Component
-    {
-        var go = AddChild(parent);
-        go.name = typeof(T).Name;
-        return go.AddComponent<T>();
-    }
-
     // A GameObject is detached from its parent at once (so it leaves the layout), then destroyed at the end of the frame.
     public static void Destroy(Object obj)
     {
@@ -48,11 +30,6 @@ public static class NGUITools
         var go = obj as GameObject;
         if (go != null) go.transform.SetParent(null, true);
         Object.Destroy(obj);
-    }
-
-    public static void DestroyImmediate(Object obj)
-    {
-        if (obj != null) Object.DestroyImmediate(obj);
     }
 
     public static void MarkParentAsChanged(GameObject go)
@@ -64,8 +41,6 @@ public static class NGUITools
     public static bool GetActive(Behaviour mb) { return mb != null && mb.enabled && mb.gameObject.activeInHierarchy; }
     public static bool GetActive(GameObject go) { return go != null && go.activeInHierarchy; }
 
-    public static void SetActive(GameObject go, bool state) { if (go != null) go.SetActive(state); }
-
     // Nearest component of the type on the object or its ancestors, whether active or not.
     public static T FindInParents<T>(Transform t) where T : Component
     {
@@ -76,8 +51,6 @@ public static class NGUITools
         }
         return null;
     }
-
-    public static T FindInParents<T>(GameObject go) where T : Component { return go != null ? FindInParents<T>(go.transform) : null; }
 }
 
 public static class NGUIMath
@@ -111,8 +84,6 @@ public static class NGUIMath
         if (!any) return new Bounds(Vector3.zero, Vector3.zero);
         return new Bounds((min + max) * 0.5f, max - min);
     }
-
-    public static Bounds CalculateRelativeWidgetBounds(Transform trans) { return CalculateRelativeWidgetBounds(trans, trans); }
 
     static void Grow(ref bool any, ref Vector3 min, ref Vector3 max, Vector3 p)
     {

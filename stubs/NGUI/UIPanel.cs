@@ -14,9 +14,7 @@ public class UIPanel : UIRect
     public UIDrawCall.Clipping clipping = UIDrawCall.Clipping.None;
     public Vector4 baseClipRegion = new Vector4(0f, 0f, 300f, 200f);
     public Vector2 clipOffset;
-    public Vector2 clipSoftness = new Vector2(4f, 4f);
     public Texture2D clipTexture;
-    public int sortingOrder;
 
     public override float alpha { get { return mAlpha; } set { mAlpha = Mathf.Clamp01(value); } }
     public int depth { get { return mDepth; } set { mDepth = value; } }

@@ -1,23 +1,14 @@
 // Stand-in for NGUI's UIRoot: scales its transform by 2/activeHeight, so that a camera of orthographic size 1 shows manualHeight UI units.
-using System.Collections.Generic;
 using UnityEngine;
 
 public class UIRoot : MonoBehaviour
 {
-    public static readonly List<UIRoot> list = new List<UIRoot>();
-
     public int manualHeight = 720;
 
     public int activeHeight { get { return Mathf.Max(2, manualHeight); } }
 
     // UI units per screen pixel.
     public float pixelSizeAdjustment { get { return (float)activeHeight / Mathf.Max(1, Screen.height); } }
-
-    public static float GetPixelSizeAdjustment(GameObject go)
-    {
-        var r = NGUITools.FindInParents<UIRoot>(go);
-        return r != null ? r.pixelSizeAdjustment : 1f;
-    }
 
     void ApplyScale()
     {
@@ -28,8 +19,6 @@ public class UIRoot : MonoBehaviour
     }
 
     protected virtual void Awake() { ApplyScale(); }
-    protected virtual void OnEnable() { list.Add(this); }
-    protected virtual void OnDisable() { list.Remove(this); }
     protected virtual void Start() { ApplyScale(); }
     protected virtual void Update() { ApplyScale(); }
 }

@@ -77,7 +77,6 @@ public abstract class UITweener : MonoBehaviour
     public void SetOnFinished(EventDelegate del) { EventDelegate.Set(onFinished, del); }
     public void AddOnFinished(EventDelegate.Callback del) { EventDelegate.Add(onFinished, del); }
     public void AddOnFinished(EventDelegate del) { EventDelegate.Add(onFinished, del); }
-    public void RemoveOnFinished(EventDelegate del) { if (onFinished != null) onFinished.Remove(del); }
 
     // Applies the tween at the factor (0..1) through the curve.
     public void Sample(float factor, bool isFinished)

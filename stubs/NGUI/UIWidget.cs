@@ -1,13 +1,9 @@
 // Stand-in for NGUI's UIWidget: a rectangle of width x height around its pivot, with depth, colour/alpha, corners, visibility, anchors and collider sizing.
-using System.Collections.Generic;
 using UnityEngine;
 
 public class UIWidget : UIRect
 {
     public enum Pivot { TopLeft, Top, TopRight, Left, Center, Right, BottomLeft, Bottom, BottomRight }
-
-    // Every enabled widget (used by UICamera to find what lies under a screen point).
-    public static readonly List<UIWidget> list = new List<UIWidget>();
 
     [SerializeField] protected Color mColor = Color.white;
     [SerializeField] protected Pivot mPivot = Pivot.Center;
@@ -247,9 +243,6 @@ public class UIWidget : UIRect
         bottomAnchor = bottomAnchor != null ? bottomAnchor.Copy() : new AnchorPoint(0f);
         topAnchor = topAnchor != null ? topAnchor.Copy() : new AnchorPoint(1f);
     }
-
-    protected virtual void OnEnable() { if (!list.Contains(this)) list.Add(this); }
-    protected virtual void OnDisable() { list.Remove(this); }
 
     protected virtual void Start()
     {

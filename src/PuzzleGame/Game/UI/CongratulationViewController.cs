@@ -87,7 +87,7 @@ namespace PuzzleGame.Game.UI
                 }
                 else
                 {
-                    PlayerPrefs.SetInt(PlayerPrefsConstants.rateUsGame, 0);
+                    count = 0;
                 }
             }
             PlayerPrefs.SetInt(PlayerPrefsConstants.rateUsGame, count + 1);
@@ -134,8 +134,9 @@ namespace PuzzleGame.Game.UI
             GameState.isStartedNewGame = true;
             GameManager.TriggerNewGame();
             NavigationController.PopToRootController();
-            // Clears the stack and pushes a fresh game screen without animation.
-            NavigationController.PushViewController(new GameViewController(), false);
+            // The finished round's Puzzle is disposed with its screen, so the game scene is loaded
+            // again; its UI manager opens a fresh game screen, as after a restart.
+            SceneManager.LoadScene("toGame");
         }
     }
 }

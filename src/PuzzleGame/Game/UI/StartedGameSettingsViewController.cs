@@ -226,12 +226,14 @@ namespace PuzzleGame.Game.UI
             GameState.SetIndex(picture.IndexInPictureSet);
             GameState.PictureSetAlias = picture.PictureSetAlias;
 
+            bool sameRotation = picture.GetRotationState(GameState.Mode) == viewBase.rotation[1].value;
             SettingsManager.SetInt(SettingsManager.lastUsedMode, GameState.Mode);
             picture.SetRotationState(GameState.Mode, GameState.GetRotation());
 
-            // Continuing needs the mode to be STARTED with the same rotation as the toggle.
+            // Continuing needs the mode to be STARTED with its stored rotation (read before it is
+            // overwritten above) the same as the toggle.
             // COMPLETED with the same rotation replays it, and anything else starts a new game.
-            if (picture.GetStatus(GameState.Mode) == PictureStatusState.STARTED && picture.GetRotationState(GameState.Mode) == viewBase.rotation[1].value)
+            if (picture.GetStatus(GameState.Mode) == PictureStatusState.STARTED && sameRotation)
             {
                 GameState.isStartedNewGame = false;
                 AppMetrica.SendEvent(
@@ -244,7 +246,7 @@ namespace PuzzleGame.Game.UI
                 SceneManager.LoadScene("toGame");
             }
             //completed and same rotation
-            else if (picture.GetStatus(GameState.Mode) == PictureStatusState.COMPLETED && picture.GetRotationState(GameState.Mode) == viewBase.rotation[1].value)
+            else if (picture.GetStatus(GameState.Mode) == PictureStatusState.COMPLETED && sameRotation)
             {
                 GameManager.TriggerRestartGame();
                 SceneManager.LoadScene("toGame");
