@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using Advertising;
 using Advertising.AppoD;
@@ -20,41 +19,63 @@ public class AdsAndAnalyticsTests
         return "AndroidJavaClass com.torvavik.analytics.AppMetrica.callStatic SendEvent(" + name + ", " + (parameters == null ? "null" : "[" + parameters + "]") + ")";
     }
 
+    /// <summary>
+    /// Settings, a game restarted, every help button, the picture solved: each ad call and event
+    /// reaches the bridge in this order, with its parameters. (The continue, quit and shop events
+    /// are checked by the pre-game, navigation and shop tests; cross.install is never sent.)
+    /// </summary>
     [Fact]
     public void GameSendsAdsAndEventsWithTheirParameters()
     {
         GameHarness.Boot();
+        GameHarness.Tap(GameHarness.View<MainMenuView>().btnSettings);
+        GameHarness.Tap(GameHarness.View<SettingsView>().btnStickingNext);
+        GameHarness.Back();
         GameHarness.Tap(GameHarness.Top.viewObject.GetComponentsInChildren<PageItem>()[0].gameObject);
         GameHarness.Tap(GameHarness.View<StartedGameSettingsView>().btnStartGame);
         GameHarness.Until(() => GameHarness.Top is GameViewController && Puzzle.sharedInstance.tapPanel.activeSelf, 20f, "the new game");
+        GameHarness.Tap(GameHarness.View<GameView>().btnRestart);
+        GameHarness.Tap(GameHarness.View<RestartView>().btnYes);
+        GameHarness.Until(() => GameHarness.Top is GameViewController && Puzzle.sharedInstance.tapPanel.activeSelf, 20f, "the game again");
         GameView game = GameHarness.View<GameView>();
         GameHarness.Tap(game.tapToContinue);
         GameHarness.Until(() => Puzzle.sharedInstance.isStartGame, 20f, "the pieces in the tray");
-        GameHarness.Tap(game.btnOpenHelp);
-        GameHarness.Tap(game.btnHint.gameObject);
-        GameHarness.Tap(game.btnFilter.gameObject);
-        GameHarness.Tap(game.btnViewHelp);
-        GameHarness.Back();
-        GameHarness.Tap(GameHarness.View<QuitView>().btnYes);
-        GameHarness.Until(() => GameHarness.Top is MainMenuViewController, 20f, "the menu");
+        foreach (GameObject button in new[] { game.btnOpenHelp, game.btnHint.gameObject, game.btnFilter.gameObject, game.btnViewHelp, game.btnFilter.gameObject, game.btnViewHelp, game.helpPanelOverlay })
+        {
+            GameHarness.Tap(button);
+        }
+        BoardHelpers.Solve(Enumerable.Range(0, 12).ToArray());
+        GameHarness.Until(() => GameHarness.Top is GoNextViewController, 20f, "the next view");
+        GameHarness.Tap(GameHarness.View<GoNextView>().btnGo);
 
         const string picture = "name, 0, fragments, 12, rotation, False";
         const string package = "name, 0, package_name, Default, fragments, 12, rotation, False";
         string[] expected =
         {
             Ads + "PreloadInterstitialAdvertising()",
-            Event("window.open", "name, StartGameView(Clone), path, MainMenuView(Clone)"),
+            Event("window.open", "name, SettingsDialog(Clone), path, MainMenuView(Clone)"),
+            Event("game.puzzle.sticking", "sticking, False"),
             Event("game.puzzle.start", picture),
             Ads + "ShowInterstitialAdvertising()",
             Ads + "GetBannerHeight()",
+            Ads + "SetVerticalBannerVisible(True)",
+            Event("game.puzzle.restart", package + ", used_fragments, 12"),
+            Ads + "SetVerticalBannerVisible(False)",
             Ads + "SetVerticalBannerVisible(True)",
             Event("game.puzzle.hint", null),
             Event("game.puzzle.backlight.switch", package + ", backlight, True"),
             Event("game.puzzle.border.switch", picture + ", border, True"),
             Event("game.puzzle.min_picture.switch", package + ", min_picture, True"),
-            Event("game.puzzle.quit", picture + ", used_fragments, 0"),
-            Ads + "ShowInterstitialAdvertising()",
+            Event("game.puzzle.border.switch", picture + ", border, False"),
+            Event("game.puzzle.min_picture.switch", package + ", min_picture, False"),
+            Event("game.puzzle.first_use", picture),
+            Event("game.puzzle.first_join", picture),
+            Event("game.puzzle.border.complete", picture),
             Ads + "SetVerticalBannerVisible(False)",
+            Ads + "PreloadVideoAdvertising()",
+            Ads + "ShowInterstitialAdvertising()",
+            Event("game.puzzle.complete", picture),
+            Event("window.open", "name, WinDialog(Clone), path, GoNextView(Clone)"),
         };
         List<string> bridge = EngineLoop.Log.Where(l => l.StartsWith("AndroidJavaClass com.torvavik.a")).ToList();
         int at = 0;
@@ -67,7 +88,7 @@ public class AdsAndAnalyticsTests
 
     /// <summary>
     /// The unlock dialog shows the video only when the Java side's videoState is 2 (Ready); 0 is
-    /// Idle, 1 Loading.
+    /// Idle, 1 Loading. Set before the tap: the dialog's once-a-second wait ends with the dialog.
     /// </summary>
     [Theory]
     [InlineData(0, false)]
@@ -113,13 +134,6 @@ public class AdvertisingLibraryTests
 {
     private const string Proxy = "AndroidJavaObject com.unity3d.player.UnityPlayer.currentActivity.proxy.";
 
-    private static void Fresh()
-    {
-        EngineLoop.PersistentDataPath = Path.Combine(Path.GetTempPath(), "puzzle-tests", System.Guid.NewGuid().ToString("N"));
-        Directory.CreateDirectory(EngineLoop.PersistentDataPath);
-        EngineLoop.Reset();
-    }
-
     /// <summary>What the Java proxy does: UnitySendMessage("ADSDK", kind, state).</summary>
     private static void Send(string kind, string state)
     {
@@ -134,7 +148,7 @@ public class AdvertisingLibraryTests
 
     private static IAdvertiseProvider Provider(int autopreload, string kind)
     {
-        Fresh();
+        ComponentTests.Fresh();
         IAdvertiseController ads = new AdvertiseManager(autopreload).Controller;
         return kind == "VIDEO" ? ads.Video() : ads.Interstitial();
     }
@@ -142,7 +156,7 @@ public class AdvertisingLibraryTests
     [Fact]
     public void ReadmeExampleRuns()
     {
-        Fresh();
+        ComponentTests.Fresh();
         AdsExample example = new GameObject("AdsExample").AddComponent<AdsExample>();
         EngineLoop.Step();
         Assert.Contains(Proxy + "initBanner.call show(1, 0)", EngineLoop.Log);
@@ -238,7 +252,7 @@ public class AdvertisingLibraryTests
     [Fact]
     public void AppodealControllerFollowsTheSameRules()
     {
-        Fresh();
+        ComponentTests.Fresh();
         AppodealController ads = new AppodealController("app-key", 0);
         Assert.Contains("Appodeal.initialize(app-key, 133)", EngineLoop.Log);
         AppodealListener sdk = GameObject.Find("Appodeal").GetComponent<AppodealListener>();

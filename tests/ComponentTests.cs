@@ -12,7 +12,7 @@ using Xunit;
 /// </summary>
 public class ComponentTests
 {
-    private static void Fresh()
+    internal static void Fresh()
     {
         EngineLoop.PersistentDataPath = Path.Combine(Path.GetTempPath(), "puzzle-tests", System.Guid.NewGuid().ToString("N"));
         Directory.CreateDirectory(EngineLoop.PersistentDataPath);
@@ -24,6 +24,22 @@ public class ComponentTests
         GameObject go = new GameObject(name);
         if (parent != null) go.transform.SetParent(parent.transform, false);
         return go.AddComponent<T>();
+    }
+
+    /// <summary>
+    /// The animator has only a constructor with a parameter, which the engine does not run; its
+    /// Awake takes the sprite beside it and starts the background loop (on a second animator, whose
+    /// name list is empty, so the loop never changes a sprite, as its code says).
+    /// </summary>
+    [Fact]
+    public void SpriteAnimatorTakesItsSpriteWhenPlaced()
+    {
+        Fresh();
+        UISprite sprite = Child<UISprite>(null, "Spinner");
+        CustomAnimator animator = sprite.gameObject.AddComponent<CustomAnimator>();
+        EngineLoop.Run(0.2f);
+        Assert.Same(sprite, typeof(CustomAnimator).GetField("mSprite", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(animator));
+        Assert.DoesNotContain(EngineLoop.Log, l => l.StartsWith("Exception"));
     }
 
     [Fact]

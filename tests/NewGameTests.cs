@@ -30,6 +30,13 @@ public class NewGameTests
             UISprite sprite = piece.getGo().GetComponentsInChildren<UISprite>().First();
             Assert.Equal("piece" + id, sprite.spriteName);
             Assert.Same(Board.GetAtlas(TextureWizard.GetSegmentIndex(id)), sprite.atlas);
+            // On screen the sprite reaches over the neighbours by the overlap, on inner sides only.
+            Vector3[] cell = piece.getGo().GetComponent<UIWidget>().worldCorners, shown = sprite.worldCorners;
+            float m = (cell[2].x - cell[0].x) * Board.getOverlap();
+            Assert.Equal(cell[0].x - (x > 0 ? m : 0), shown[0].x, 4);
+            Assert.Equal(cell[0].y - (y > 0 ? m : 0), shown[0].y, 4);
+            Assert.Equal(cell[2].x + (x < PuzzleGrid.X - 1 ? m : 0), shown[2].x, 4);
+            Assert.Equal(cell[2].y + (y < PuzzleGrid.Y - 1 ? m : 0), shown[2].y, 4);
 
             // The sprite's rectangle (y from the texture's top) holds every opaque pixel of the
             // piece's cell and nothing beyond the cell.

@@ -18,18 +18,18 @@ public class PlayTests
         PuzzlePiece p0 = Piece(0), p1 = Piece(1), p6 = Piece(6);
         int sounds = Logged("PlayOneShot PieceMerge");
 
-        DragTo(p0, CellScreen(5) + new Vector2(60f, -50f));
-        AssertAt(1, 1, p0);
-        Assert.Equal((Vector3)PuzzleGrid.coordinatesToPosition(new Vector2(1, 1)), p0.getGo().transform.position);
-        Assert.Same(Board.containerField, p0.getGo().transform.parent);
+        DragTo(p6, CellScreen(11) + new Vector2(50f, -40f));
+        AssertAt(3, 2, p6);
+        Assert.True((Vector3)PuzzleGrid.coordinatesToPosition(new Vector2(3, 2)) == p6.getGo().transform.position);
+        Assert.Same(Board.containerField, p6.getGo().transform.parent);
         Assert.Equal(sounds + 1, Logged("PlayOneShot PieceMerge"));
 
+        DragToCell(p0, 5);
         DragToCell(p1, 6);
-        DragToCell(p6, 11);
         Assert.Same(p0.getGroup(), p1.getGroup());
         Assert.NotSame(p0.getGroup(), p6.getGroup());
         // Smaller groups lie above larger ones; a lifted group above everything.
-        Assert.True(Depth(p6) > Depth(p0));
+        Assert.True(Depth(p6) > Depth(p0) && Depth(p6) > Depth(p1));
         DragTo(p1, CellScreen(1), () => Assert.True(Depth(p0) > Depth(p6) && Depth(p1) > Depth(p6)));
         AssertAt(0, 0, p0);
         AssertAt(1, 0, p1);
@@ -56,14 +56,14 @@ public class PlayTests
         Play(0, true);
         PuzzlePiece p5 = Piece(5), p6 = Piece(6);
         DragToCell(p5, 5);
-        Turn(p5, RotationDirection.NORMAL);
+        Turn(p5, RotationDirection.RIGHT90);
+        Assert.Equal(270f, ZAngle(p5));
         DragToCell(p6, 11);
-        Turn(p6, RotationDirection.RIGHT90);
-        Assert.Equal(270f, ZAngle(p6));
+        Turn(p6, RotationDirection.NORMAL);
 
         DragToCell(p6, 6);
         Assert.NotSame(p5.getGroup(), p6.getGroup());
-        Turn(p6, RotationDirection.NORMAL);
+        Turn(p5, RotationDirection.NORMAL);
         Assert.Same(p5.getGroup(), p6.getGroup());
 
         // The group turns clockwise about the tapped piece: its right neighbour goes below it.
@@ -149,7 +149,7 @@ public class PlayTests
         Assert.Equal(game.transform.localPosition, overlay.transform.localPosition);
 
         Pinch(-100f);
-        Assert.Equal(1f, game.orthographicSize, 3);
+        Assert.Equal((1f, 1f), (game.orthographicSize, overlay.orthographicSize));
         Assert.Equal(Vector3.zero, game.transform.localPosition);
     }
 

@@ -31,44 +31,53 @@ public class SettingsTests
     [Fact]
     public void SettingsMuteAtZeroSwitchLanguageAndSnappingKeepThemAndLinkToRating()
     {
+        // A device language the game lacks, so the first start picks English.
+        CultureInfo culture = CultureInfo.CurrentCulture;
         CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
-        string dir = GameHarness.Boot();
-        SettingsView view = Open();
+        try
+        {
+            string dir = GameHarness.Boot();
+            SettingsView view = Open();
 
-        Slide(view.soundSlider, 1);
-        Assert.False(Sound.mute);
-        Assert.Equal(1f, Sound.volume);
-        Slide(view.soundSlider, -1);
-        Assert.True(Sound.mute);
-        Assert.Equal(0f, Sound.volume);
+            Slide(view.soundSlider, 1);
+            Assert.False(Sound.mute);
+            Assert.Equal(1f, Sound.volume);
+            Slide(view.soundSlider, -1);
+            Assert.True(Sound.mute);
+            Assert.Equal(0f, Sound.volume);
 
-        Assert.Equal("ON", view.lableSticking.text);
-        GameHarness.Tap(view.btnStickingNext);
-        Assert.Equal("OFF", view.lableSticking.text);
-        Assert.False(SettingsManager.GetBoolean("is_sticking_enabled"));
+            Assert.Equal("ON", view.lableSticking.text);
+            GameHarness.Tap(view.btnStickingNext);
+            Assert.Equal("OFF", view.lableSticking.text);
+            Assert.False(SettingsManager.GetBoolean("is_sticking_enabled"));
 
-        Assert.Equal("ENGLISH", view.lableLang.text);
-        GameHarness.Tap(view.btnLanguageNext);
-        Assert.Equal("РУССКИЙ", view.lableLang.text);
-        Assert.Equal("ВЫКЛ", view.lableSticking.text);
-        Assert.Contains("Настройки", GameHarness.Labels(view.gameObject));
+            Assert.Equal("ENGLISH", view.lableLang.text);
+            GameHarness.Tap(view.btnLanguageNext);
+            Assert.Equal("РУССКИЙ", view.lableLang.text);
+            Assert.Equal("ВЫКЛ", view.lableSticking.text);
+            Assert.Contains("Настройки", GameHarness.Labels(view.gameObject));
 
-        GameHarness.Tap(view.btnRateUs);
-        Assert.True(GameHarness.Logged("Application.OpenURL market://details?id=com.example.jigsaw"));
-        GameHarness.Tap(view.btnClose);
-        Assert.IsType<MainMenuViewController>(GameHarness.Top);
+            GameHarness.Tap(view.btnRateUs);
+            Assert.True(GameHarness.Logged("Application.OpenURL market://details?id=com.example.jigsaw"));
+            GameHarness.Tap(view.btnClose);
+            Assert.IsType<MainMenuViewController>(GameHarness.Top);
 
-        GameHarness.Boot(dir);
-        Assert.Contains("Пазлы", GameHarness.Labels(GameHarness.Top.viewObject));
-        Assert.True(Sound.mute);
-        view = Open();
-        Assert.Equal(0f, view.soundSlider.value);
-        Assert.Equal("ВЫКЛ", view.lableSticking.text);
-        Slide(view.soundSlider, 1);
-        Assert.False(Sound.mute);
+            GameHarness.Boot(dir);
+            Assert.Contains("Пазлы", GameHarness.Labels(GameHarness.Top.viewObject));
+            Assert.True(Sound.mute);
+            view = Open();
+            Assert.Equal(0f, view.soundSlider.value);
+            Assert.Equal("ВЫКЛ", view.lableSticking.text);
+            Slide(view.soundSlider, 1);
+            Assert.False(Sound.mute);
 
-        GameHarness.Tap(view.btnLanguagePrev);
-        Assert.Equal("ENGLISH", view.lableLang.text);
-        Assert.Contains("Puzzles", GameHarness.Labels(Object.FindObjectOfType<MainMenuView>().gameObject));
+            GameHarness.Tap(view.btnLanguagePrev);
+            Assert.Equal("ENGLISH", view.lableLang.text);
+            Assert.Contains("Puzzles", GameHarness.Labels(Object.FindObjectOfType<MainMenuView>().gameObject));
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = culture;
+        }
     }
 }

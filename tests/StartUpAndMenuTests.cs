@@ -146,6 +146,7 @@ public class StartUpAndMenuTests
             GameHarness.Boot();
             GameHarness.Run(3f);
             Assert.False(GameHarness.View<MainMenuView>().btnShop.activeSelf);
+            Assert.False(GameHarness.Logged("Exception: "));
         }
         finally
         {

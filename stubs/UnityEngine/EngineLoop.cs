@@ -132,7 +132,13 @@ namespace UnityEngine
             s_PendingOwner = go;
             try
             {
-                var c = (Component)Activator.CreateInstance(t, true);
+                // A script without a parameterless constructor is made without running its own, as the
+                // engine does; the nearest base's runs instead.
+                const BindingFlags any = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+                Type b = t;
+                while (b.GetConstructor(any, null, Type.EmptyTypes, null) == null) b = b.BaseType;
+                var c = (Component)(b == t ? Activator.CreateInstance(t, true) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(t));
+                if (b != t) b.GetConstructor(any, null, Type.EmptyTypes, null).Invoke(c, null);
                 c.m_GameObject = go;
                 return c;
             }
