@@ -43,7 +43,7 @@ public class PlayTests
         DragToCell(p0, 11);
         AssertAt(0, 0, p0);
 
-        // A single piece goes back to the tray when dropped on it.
+        // A single piece taken from the tray and dropped on it goes back into it.
         PuzzlePiece p10 = Piece(10);
         DragTo(p10, ToScreen(Board.scrollMask.transform.position) + new Vector2(0f, 40f));
         Assert.False(p10.onField);

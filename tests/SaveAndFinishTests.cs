@@ -63,7 +63,8 @@ public class SaveAndFinishTests
         for (int id = 0; id < 12; id++)
         {
             DragToCell(Piece(id), 11 - id);
-            // The last tap joins it (a turned piece joins on a turn, not on a drop).
+            // A tap joins it: dropped turned, it would not join, as its coordinates change only
+            // when the snap ends, after the neighbours are checked.
             Turn(Piece(id), RotationDirection.RIGHT180, true);
         }
         GameHarness.Until(() => GameHarness.Top is GoNextViewController, 5f, "the next view");
@@ -101,14 +102,20 @@ public class SaveAndFinishTests
     public void RestartClearsTheProgressAndStartsThePictureAgain()
     {
         Play();
+        int seed = SaveGameManager.state.seed;
         DragToCell(Piece(0), 5);
-        GameHarness.Tap(GameHarness.View<GameView>().btnRestart);
+        GameView view = GameHarness.View<GameView>();
+        GameHarness.Tap(view.btnOpenHelp);
+        GameHarness.Tap(view.btnFilter.gameObject);
+        GameHarness.Tap(view.btnRestart);
         GameHarness.Tap(GameHarness.View<RestartView>().btnYes);
         GameHarness.Until(() => Board != null && Board.IsGamePlaying, 30f, "the restarted round");
-        Assert.True(Board.tapPanel.activeInHierarchy);
         GameHarness.Tap(GameHarness.View<GameView>().tapToContinue);
         GameHarness.Until(() => Board.isStartGame, 10f, "the pieces to fly into the tray");
+        // Every piece is back in the tray, the filter off, the picture cut anew.
         Assert.Equal(12, Board.containerScrollerTransform.childCount);
+        Assert.NotEqual(seed, SaveGameManager.state.seed);
+        Assert.False(SavedState().filterEnabled);
         Assert.All(SavedState().pieces, p => Assert.Equal(1, p.container));
     }
 
