@@ -43,8 +43,10 @@ public class PlayTests
         DragToCell(p0, 11);
         AssertAt(0, 0, p0);
 
-        // A single piece taken from the tray and dropped on it goes back into it.
+        // A single piece dropped on the tray goes back into it, from the board too.
         PuzzlePiece p10 = Piece(10);
+        DragToCell(p10, 11);
+        Assert.True(p10.onField);
         DragTo(p10, ToScreen(Board.scrollMask.transform.position) + new Vector2(0f, 40f));
         Assert.False(p10.onField);
         Assert.Same(Board.containerScrollerTransform, p10.getGo().transform.parent);
@@ -100,11 +102,12 @@ public class PlayTests
         Play();
         GameView view = GameHarness.View<GameView>();
         UITexture backlight = Board.hint.GetComponent<UITexture>();
+        Assert.Equal(0f, backlight.color.a);
         GameHarness.Tap(view.btnOpenHelp);
         Assert.Equal(0f, backlight.color.a);
         GameHarness.Tap(view.btnHint.gameObject);
         Assert.Same(TextureWizard.originalTexture, backlight.mainTexture);
-        Assert.True(backlight.color.a > 0f);
+        Assert.InRange(backlight.color.a, 0.01f, 0.5f);
         Assert.True(SavedState().hintVisible);
         GameHarness.Tap(view.btnHint.gameObject);
         Assert.Equal(0f, backlight.color.a);

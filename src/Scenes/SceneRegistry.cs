@@ -69,7 +69,9 @@ namespace Scenes
             UIPanel fieldPanel = Build.Child(fieldHolder.gameObject, "FieldPanel").AddComponent<UIPanel>();
             GameObject fieldGo = fieldPanel.gameObject;
             UITexture hintTexture = Build.Widget<UITexture>(fieldGo, "Hint", 1000, 660);
-            BackgroundHint hint = hintTexture.gameObject.AddComponent<BackgroundHint>();
+            // The backlight is hidden until switched on, then shows the picture faintly.
+            hintTexture.alpha = 0f;
+            BackgroundHint hint = Build.Add<BackgroundHint>(hintTexture.gameObject, h => h.opacity = 0.3f);
             UIWidget border = Build.Widget<UIWidget>(fieldGo, "FieldBorder", 1000, 660);
             border.gameObject.AddComponent<ResizeableFieldBehaviour>();
             // The drag surface pans the board (GameScaler); pieces lie above it.
@@ -90,6 +92,9 @@ namespace Scenes
             trayScroll.movement = UIScrollView.Movement.Vertical;
             UIGrid trayGrid = Build.Child(tray, "Grid").AddComponent<UIGrid>();
             trayGrid.arrangement = UIGrid.Arrangement.Vertical;
+            // A piece dropped over the tray is put back into its grid, from the board too.
+            tray.AddComponent<BoxCollider>().size = new Vector3(180f, 600f, 0f);
+            tray.AddComponent<UIDragDropContainer>().reparentTarget = trayGrid.transform;
             UIToggle borderToggle = Build.Widget<UISprite>(tool, "BorderFilterToggle", 60, 60, 0f, 320f).gameObject.AddComponent<UIToggle>();
 
             // The mini picture window: closed until the game screen's button opens it.

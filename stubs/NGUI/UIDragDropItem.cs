@@ -123,13 +123,16 @@ public class UIDragDropItem : MonoBehaviour
         mTrans.position += new Vector3(delta.x * s, delta.y * s, 0f);
     }
 
-    // Dropped on surface (what lies under the touch, may be null): back under the remembered parent, collider on,
-    // the drag scroll view on again and unbound from its scroll view, then OnDragDropEnd.
+    // Dropped on surface (what lies under the touch, may be null): under the container the surface lies in, else back
+    // under the remembered parent; collider on, the drag scroll view on again and unbound from its scroll view, then
+    // OnDragDropEnd.
     protected virtual void OnDragDropRelease(GameObject surface)
     {
         mDragging = false;
         if (mCollider != null) mCollider.enabled = true;
-        if (mParent != null && mTrans.parent != mParent) mTrans.parent = mParent;
+        var container = surface != null ? NGUITools.FindInParents<UIDragDropContainer>(surface.transform) : null;
+        Transform target = container == null ? mParent : container.reparentTarget != null ? container.reparentTarget : container.transform;
+        if (target != null && mTrans.parent != target) mTrans.parent = target;
         mParent = mTrans.parent;
         mGrid = NGUITools.FindInParents<UIGrid>(mParent);
         if (mDragScrollView != null)
@@ -148,4 +151,10 @@ public class UIDragDropItem : MonoBehaviour
         foreach (var d in draggedItems) if (d != null && d.gameObject == go) return true;
         return false;
     }
+}
+
+// Stand-in for NGUI's UIDragDropContainer: a dropped item is put under reparentTarget (else this transform).
+public class UIDragDropContainer : MonoBehaviour
+{
+    public Transform reparentTarget;
 }
