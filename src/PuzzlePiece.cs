@@ -331,6 +331,9 @@ public class PuzzlePiece : PuzzleElement
         isTweenToSnapPosition = true;
 
         snapTarget = target;
+        // The piece holds its target cell from the start of the snap, so that the neighbour check
+        // made right after the drop sees where it lands.
+        _coordinates = target;
 
 		_tweenPosition.tweenFactor = 0f;
 

@@ -75,6 +75,13 @@ public class PlayTests
         AssertAt(1, 0, p6);
         Assert.Equal(270f, ZAngle(p5));
         Assert.Equal(270f, ZAngle(p6));
+
+        // An equally turned piece dropped where the turned layout puts it joins at once.
+        PuzzlePiece p4 = Piece(4);
+        DragToCell(p4, 11);
+        Turn(p4, RotationDirection.RIGHT90);
+        DragToCell(p4, 9);
+        Assert.Same(p5.getGroup(), p4.getGroup());
     }
 
     [Fact]
