@@ -4,7 +4,6 @@ using Acme.Downloadable;
 using Acme.Downloadable.Models;
 using Torvavik.Analytics;
 using Torvavik.Utils;
-using Utils = Torvavik.Utils.Utils;
 using SmartLocalization;
 using UnityEngine;
 using Shared.Engine.UI;
