@@ -82,17 +82,4 @@ public class EventDelegate
         ev.oneShot = oneShot;
         list.Add(ev);
     }
-
-    public static bool Remove(List<EventDelegate> list, Callback callback)
-    {
-        if (list == null) return false;
-        for (int i = 0; i < list.Count; i++)
-            if (list[i] != null && list[i].Equals(callback)) { list.RemoveAt(i); return true; }
-        return false;
-    }
-
-    public static bool Remove(List<EventDelegate> list, EventDelegate ev)
-    {
-        return list != null && list.Remove(ev);
-    }
 }

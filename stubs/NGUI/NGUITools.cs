@@ -1,5 +1,4 @@
 // Stand-in for NGUI's helpers NGUITools, NGUIMath and RealTime: adding a prefab under a parent, destruction, activity checks, widget bounds, unscaled time.
-using System.Collections.Generic;
 using UnityEngine;
 
 public static class NGUITools

@@ -17,17 +17,6 @@ public class TweenPosition : UITweener
 
     protected override void OnUpdate(float factor, bool isFinished) { value = from * (1f - factor) + to * factor; }
 
-    public static TweenPosition Begin(GameObject go, float duration, Vector3 pos) { return Begin(go, duration, pos, false); }
-
-    public static TweenPosition Begin(GameObject go, float duration, Vector3 pos, bool worldSpace)
-    {
-        var comp = Begin<TweenPosition>(go, duration);
-        comp.worldSpace = worldSpace;
-        comp.from = comp.value;
-        comp.to = pos;
-        if (duration <= 0f) { comp.Sample(1f, true); comp.enabled = false; }
-        return comp;
-    }
 
     public override void SetStartToCurrentValue() { from = value; }
     public override void SetEndToCurrentValue() { to = value; }
@@ -58,15 +47,6 @@ public class TweenAlpha : UITweener
 
     protected override void OnUpdate(float factor, bool isFinished) { value = Mathf.Lerp(from, to, factor); }
 
-    public static TweenAlpha Begin(GameObject go, float duration, float alpha)
-    {
-        var comp = Begin<TweenAlpha>(go, duration);
-        comp.from = comp.value;
-        comp.to = alpha;
-        if (duration <= 0f) { comp.Sample(1f, true); comp.enabled = false; }
-        return comp;
-    }
-
     public override void SetStartToCurrentValue() { from = value; }
     public override void SetEndToCurrentValue() { to = value; }
 }
@@ -76,19 +56,9 @@ public class TweenScale : UITweener
     public Vector3 from = Vector3.one;
     public Vector3 to = Vector3.one;
 
-    public Transform cachedTransform { get { return transform; } }
     public Vector3 value { get { return transform.localScale; } set { transform.localScale = value; } }
 
     protected override void OnUpdate(float factor, bool isFinished) { value = from * (1f - factor) + to * factor; }
-
-    public static TweenScale Begin(GameObject go, float duration, Vector3 scale)
-    {
-        var comp = Begin<TweenScale>(go, duration);
-        comp.from = comp.value;
-        comp.to = scale;
-        if (duration <= 0f) { comp.Sample(1f, true); comp.enabled = false; }
-        return comp;
-    }
 
     public override void SetStartToCurrentValue() { from = value; }
     public override void SetEndToCurrentValue() { to = value; }
@@ -101,7 +71,6 @@ public class TweenRotation : UITweener
     public Vector3 to;
     public bool quaternionLerp;
 
-    public Transform cachedTransform { get { return transform; } }
     public Quaternion value { get { return transform.localRotation; } set { transform.localRotation = value; } }
 
     protected override void OnUpdate(float factor, bool isFinished)

@@ -8,7 +8,6 @@ public class UISpriteData
 {
     public string name = "Sprite";
     public int x, y, width, height;
-    public int borderLeft, borderRight, borderTop, borderBottom;
     public int paddingLeft, paddingRight, paddingTop, paddingBottom;
 
     public void SetRect(int x, int y, int width, int height)
@@ -28,7 +27,6 @@ public class UIAtlas : MonoBehaviour
     int mIndexedCount = -1;
 
     public Material spriteMaterial { get { return mMaterial; } set { mMaterial = value; } }
-    public Texture texture { get { return mMaterial != null ? mMaterial.mainTexture : null; } }
     public List<UISpriteData> spriteList { get { return mSprites; } set { mSprites = value ?? new List<UISpriteData>(); MarkSpriteListAsChanged(); } }
 
     public UISpriteData GetSprite(string name)

@@ -29,15 +29,6 @@ public class UICamera : MonoBehaviour
 
     public Camera cachedCamera { get { return GetComponent<Camera>(); } }
 
-    public static Camera mainCamera
-    {
-        get
-        {
-            foreach (var c in list) if (NGUITools.GetActive(c) && c.cachedCamera != null) return c.cachedCamera;
-            return Camera.main;
-        }
-    }
-
     void Awake() { if (!list.Contains(this)) list.Add(this); }
     void OnDestroy() { list.Remove(this); }
 

@@ -3,7 +3,7 @@ using UnityEngine;
 
 public class UIDrawCall
 {
-    public enum Clipping { None = 0, TextureMask = 1, SoftClip = 3, ConstrainButDontClip = 4 }
+    public enum Clipping { None = 0, TextureMask = 1, SoftClip = 3 }
     public delegate void OnRenderCallback(Material mat);
 }
 

@@ -20,11 +20,6 @@ public abstract class UIRect : MonoBehaviour
             this.absolute = Mathf.FloorToInt(absolute + 0.5f);
         }
 
-        public void Set(Transform target, float relative, float absolute)
-        {
-            this.target = target;
-            Set(relative, absolute);
-        }
 
         public AnchorPoint Copy() { return new AnchorPoint { target = target, relative = relative, absolute = absolute }; }
     }

@@ -5,7 +5,6 @@ public class UITexture : UIBasicSprite
 {
     [SerializeField] Texture mTexture;
     [SerializeField] Material mMat;
-    [SerializeField] Shader mShader;
     [SerializeField] Rect mRect = new Rect(0f, 0f, 1f, 1f);
 
     public override Texture mainTexture
@@ -15,7 +14,6 @@ public class UITexture : UIBasicSprite
     }
 
     public override Material material { get { return mMat; } set { if (mMat != value) { mMat = value; MarkAsChanged(); } } }
-    public Shader shader { get { return mShader; } set { mShader = value; MarkAsChanged(); } }
     public Rect uvRect { get { return mRect; } set { if (mRect != value) { mRect = value; MarkAsChanged(); } } }
 
     // Takes the pixel size of the shown part of the texture.
@@ -34,13 +32,10 @@ public class UITexture : UIBasicSprite
 public class UILabel : UIWidget
 {
     [SerializeField] string mText = "";
-    [SerializeField] int mFontSize = 16;
 
     public string text
     {
         get { return mText; }
         set { if (mText != value) { mText = value ?? ""; MarkAsChanged(); } }
     }
-
-    public int fontSize { get { return mFontSize; } set { mFontSize = value; MarkAsChanged(); } }
 }

@@ -64,7 +64,6 @@ public class UIWidget : UIRect
     public int depth { get { return mDepth; } set { mDepth = value; } }
     public Color color { get { return mColor; } set { mColor = value; MarkAsChanged(); } }
     public override float alpha { get { return mColor.a; } set { mColor.a = value; MarkAsChanged(); } }
-    public Pivot pivot { get { return mPivot; } set { mPivot = value; } }
     public Vector2 localSize { get { return new Vector2(mWidth, mHeight); } }
     public float aspectRatio { get { return mHeight != 0 ? (float)mWidth / mHeight : 1f; } }
     public virtual Material material { get { return null; } set { } }
@@ -135,21 +134,6 @@ public class UIWidget : UIRect
     }
 
     #region Anchors
-
-    public void SetAnchor(Transform t) { SetAnchor(t, 0, 0, 0, 0); }
-    public void SetAnchor(GameObject go) { SetAnchor(go != null ? go.transform : null, 0, 0, 0, 0); }
-    public void SetAnchor(GameObject go, int left, int bottom, int right, int top) { SetAnchor(go != null ? go.transform : null, left, bottom, right, top); }
-
-    // Stretches the widget over the target, the edges offset by the given amounts.
-    public void SetAnchor(Transform t, int left, int bottom, int right, int top)
-    {
-        leftAnchor.Set(t, 0f, left);
-        rightAnchor.Set(t, 1f, right);
-        bottomAnchor.Set(t, 0f, bottom);
-        topAnchor.Set(t, 1f, top);
-        ResetAnchors();
-        UpdateAnchors();
-    }
 
     // Places the widget's rectangle (x, y its bottom-left corner in the parent's space); anchored edges take new offsets to keep it.
     public void SetRect(float x, float y, float width, float height)

@@ -12,7 +12,6 @@ namespace UnityEngine
         readonly Dictionary<string, object> m_Fields = new Dictionary<string, object>();
         readonly string m_ClassName;
 
-        public AndroidJavaObject(string className, params object[] args) : this(className) { Say("new", "", args); }
         // Objects handed out as call/field results are named <class>.<member>.
         protected AndroidJavaObject(string className) { m_ClassName = className; }
         internal static void ResetStatics() { s_Statics.Clear(); }
@@ -41,7 +40,6 @@ namespace UnityEngine
         public void CallStatic(string methodName, params object[] args) { Say("callStatic", methodName, args); }
         public T CallStatic<T>(string methodName, params object[] args) { Say("callStatic", methodName, args); return Result<T>(m_ClassName + "." + methodName); }
         public T Get<T>(string fieldName) { Say("get", fieldName, null); return Read<T>(m_Fields, m_ClassName + "." + fieldName); }
-        public void Set<T>(string fieldName, T val) { Say("set", fieldName, new object[] { val }); m_Fields[m_ClassName + "." + fieldName] = val; }
         public T GetStatic<T>(string fieldName) { Say("getStatic", fieldName, null); return Read<T>(s_Statics, m_ClassName + "." + fieldName); }
         public void SetStatic<T>(string fieldName, T val) { Say("setStatic", fieldName, new object[] { val }); s_Statics[m_ClassName + "." + fieldName] = val; }
         public void Dispose() { }

@@ -17,7 +17,6 @@ namespace UnityEngine
         Keyframe[] m_Keys = new Keyframe[0];
         public AnimationCurve(params Keyframe[] keys) { this.keys = keys; }
         public Keyframe[] keys { get => (Keyframe[])m_Keys.Clone(); set => m_Keys = (value ?? new Keyframe[0]).OrderBy(k => k.time).ToArray(); }
-        public int length => m_Keys.Length;
 
         public float Evaluate(float t)
         {

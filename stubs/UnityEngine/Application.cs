@@ -3,8 +3,7 @@ using System.IO;
 
 namespace UnityEngine
 {
-    public enum RuntimePlatform { WindowsEditor = 7, IPhonePlayer = 8, Android = 11 }
-    public enum NetworkReachability { NotReachable = 0, ReachableViaCarrierDataNetwork = 1, ReachableViaLocalAreaNetwork = 2 }
+    public enum NetworkReachability { NotReachable = 0, ReachableViaLocalAreaNetwork = 2 }
 
     public static partial class Application
     {
@@ -14,14 +13,11 @@ namespace UnityEngine
         public static string dataPath => EngineLoop.DataPath.Replace('\\', '/');
         public static string streamingAssetsPath => dataPath + "/StreamingAssets";
         public static string persistentDataPath { get { Directory.CreateDirectory(EngineLoop.PersistentDataPath); return EngineLoop.PersistentDataPath.Replace('\\', '/'); } }
-        public static RuntimePlatform platform => RuntimePlatform.Android;
         public static bool isPlaying => true;
-        public static bool isEditor => false;
         // Settable so that tests can take the network away.
         public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
         public static string identifier => "com.example.jigsaw";
         public static string productName => "Jigsaw Puzzles";
-        public static string version => "1.0";
 
         public static void OpenURL(string url) { EngineLoop.AddLog("Application.OpenURL " + url); }
         public static void Quit() { EngineLoop.Quit(); }
@@ -32,6 +28,5 @@ namespace UnityEngine
     {
         public static int width => 1280;
         public static int height => 720;
-        public static float dpi => 320f;
     }
 }

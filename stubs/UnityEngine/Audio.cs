@@ -11,18 +11,11 @@ namespace UnityEngine
 
     public partial class AudioSource : Behaviour
     {
-        public AudioClip clip;
         public float volume = 1f;
         public bool mute;
-        public bool loop;
-        public bool playOnAwake = true;
-        public bool isPlaying { get; private set; }
 
         void Say(string what) { EngineLoop.AddLog("AudioSource " + name + " " + what); }
         static string N(AudioClip c) => c != null ? c.name : "null";
-        public void Play() { isPlaying = clip != null; Say("Play " + N(clip) + " volume=" + volume + (mute ? " muted" : "")); }
-        public void Stop() { if (isPlaying) Say("Stop"); isPlaying = false; }
-        public void Pause() { isPlaying = false; Say("Pause"); }
         public void PlayOneShot(AudioClip c, float volumeScale = 1f) { Say("PlayOneShot " + N(c) + " volume=" + volume * volumeScale + (mute ? " muted" : "")); }
     }
 

@@ -9,7 +9,6 @@ namespace UnityEngine
     {
         internal IEnumerator m_Routine;
         internal MonoBehaviour m_Owner;
-        internal string m_Name;
         internal bool m_Done;
         internal int m_Kind;          // 0 next frame, 1 seconds, 2 end of frame, 3 child coroutine, 4 custom
         internal int m_YieldFrame;

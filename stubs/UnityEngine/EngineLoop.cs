@@ -56,7 +56,6 @@ namespace UnityEngine
             if (!s_SceneOrder.Contains(name)) s_SceneOrder.Add(name);
         }
         public static void RegisterPrefab(string path, Action<GameObject> build) { path = NormPath(path); s_Prefabs[path] = build; s_Loaded.Remove(path); }
-        public static void RegisterResource(string path, Func<Object> load) { path = NormPath(path); s_Loaders[path] = load; s_Loaded.Remove(path); }
 
         public static void Reset()
         {
@@ -416,7 +415,6 @@ namespace UnityEngine
             s_Invokes.Add(new InvokeItem { Owner = owner, Name = name, Due = Time.s_Time + time, Rate = rate });
         }
         internal static void CancelInvoke(MonoBehaviour owner, string name) { s_Invokes.RemoveAll(i => i.Owner == (object)owner && (name == null || i.Name == name)); }
-        internal static bool IsInvoking(MonoBehaviour owner, string name) { return s_Invokes.Any(i => i.Owner == (object)owner && (name == null || i.Name == name)); }
 
         static void RunInvokes()
         {

@@ -1,7 +1,7 @@
 // Stand-in for the engine's immediate-mode GUI (UnityEngine): GUI and GUIStyle draw nothing.
 namespace UnityEngine
 {
-    public enum TextAnchor { UpperLeft = 0, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
+    public enum TextAnchor { UpperLeft = 0 }
 
     public partial class GUIStyleState
     {

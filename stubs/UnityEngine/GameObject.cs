@@ -2,7 +2,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using UnityEngine.SceneManagement;
 
 namespace UnityEngine
 {
@@ -24,14 +23,11 @@ namespace UnityEngine
             m_Transform = (Transform)AddComponentCore(typeof(Transform));
             EngineLoop.RegisterObject(this);
         }
-        public GameObject(string name, params Type[] components) : this(name) { foreach (var t in components) AddComponent(t); }
 
         public Transform transform => m_Transform;
-        public GameObject gameObject => this;
         public string tag { get; set; } = "Untagged";
         public int layer { get; set; }
         public bool isStatic { get; set; }
-        public Scene scene => SceneManager.GetActiveScene();
         public bool activeSelf => m_ActiveSelf;
         public bool activeInHierarchy => !m_Destroyed && m_ActiveSelf && (m_Transform.m_Parent == null || m_Transform.m_Parent.gameObject.activeInHierarchy);
         public void SetActive(bool value)
@@ -63,7 +59,6 @@ namespace UnityEngine
 
         public Component GetComponent(Type t) => m_Components.FirstOrDefault(t.IsInstanceOfType);
         public T GetComponent<T>() => m_Components.OfType<T>().FirstOrDefault();
-        public T[] GetComponents<T>() => m_Components.OfType<T>().ToArray();
 
         internal IEnumerable<GameObject> Subtree(bool includeInactive)
         {
@@ -80,7 +75,6 @@ namespace UnityEngine
         public T GetComponentInChildren<T>(bool includeInactive = false) => Subtree(includeInactive).SelectMany(g => g.m_Components.OfType<T>()).FirstOrDefault();
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => Subtree(includeInactive).SelectMany(g => g.m_Components.OfType<T>()).ToArray();
         public T GetComponentInParent<T>() => Ancestry(false).SelectMany(g => g.m_Components.OfType<T>()).FirstOrDefault();
-        public T[] GetComponentsInParent<T>(bool includeInactive = false) => Ancestry(includeInactive).SelectMany(g => g.m_Components.OfType<T>()).ToArray();
 
         void Deliver(IEnumerable<GameObject> targets, string kind, string methodName, object value, SendMessageOptions options)
         {
@@ -91,9 +85,6 @@ namespace UnityEngine
         public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) => Deliver(new[] { this }, "SendMessage", methodName, value, options);
         public void SendMessage(string methodName, SendMessageOptions options) => SendMessage(methodName, null, options);
         public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) => Deliver(Subtree(false), "BroadcastMessage", methodName, value, options);
-        public void BroadcastMessage(string methodName, SendMessageOptions options) => BroadcastMessage(methodName, null, options);
-        public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) => Deliver(Ancestry(false), "SendMessageUpwards", methodName, value, options);
-        public void SendMessageUpwards(string methodName, SendMessageOptions options) => SendMessageUpwards(methodName, null, options);
 
         // By name among live active objects; a name with '/' is a path from a root object.
         public static GameObject Find(string name)
@@ -108,6 +99,5 @@ namespace UnityEngine
             }
             return null;
         }
-        public static GameObject FindWithTag(string tag) => EngineLoop.LiveObjects().FirstOrDefault(g => g.tag == tag && g.activeInHierarchy);
     }
 }

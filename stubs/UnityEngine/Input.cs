@@ -11,8 +11,6 @@ namespace UnityEngine
         public int fingerId { get; set; }
         public Vector2 position { get; set; }
         public Vector2 deltaPosition { get; set; }
-        public float deltaTime { get; set; }
-        public int tapCount { get; set; }
         public TouchPhase phase { get; set; }
     }
 
@@ -25,22 +23,16 @@ namespace UnityEngine
         static bool s_MouseWas, s_MouseIs;
 
         public static Vector3 mousePosition { get; set; }
-        public static bool multiTouchEnabled { get; set; } = true;
 
-        // GetKeyDown(k)/GetKey(k) are true during the next frame only.
+        // GetKeyDown(k) is true during the next frame only.
         public static void InjectKeyDown(KeyCode key) { s_PendingDown.Add(key); }
         // The touches apply from the next frame; a touch then stays down (Stationary) until injected Ended/Canceled; an empty call clears.
         public static void InjectTouches(params Touch[] touches) { s_Pending = touches ?? new Touch[0]; }
 
-        public static bool GetKey(KeyCode key) => s_Down.Contains(key);
         public static bool GetKeyDown(KeyCode key) => s_Down.Contains(key);
-        public static bool GetKeyUp(KeyCode key) => false;
         public static int touchCount => s_Touches.Length;
-        public static Touch[] touches => (Touch[])s_Touches.Clone();
         public static Touch GetTouch(int index) => s_Touches[index];
-        public static bool GetMouseButton(int button) => button == 0 && s_MouseIs;
         public static bool GetMouseButtonDown(int button) => button == 0 && s_MouseIs && !s_MouseWas;
-        public static bool GetMouseButtonUp(int button) => button == 0 && !s_MouseIs && s_MouseWas;
 
         internal static void BeginFrame()
         {
@@ -66,10 +58,5 @@ namespace UnityEngine
         }
     }
 
-    public enum KeyCode
-    {
-        None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32,
-        A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-        UpArrow = 273, DownArrow, RightArrow, LeftArrow, Menu = 319, Mouse0 = 323
-    }
+    public enum KeyCode { None = 0, Escape = 27, Q = 113 }
 }

@@ -21,11 +21,9 @@ namespace UnityEngine
         public Shader shader { get; set; }
         public int renderQueue { get; set; } = 3000;
         public Texture mainTexture { get => GetTexture("_MainTex"); set => SetTexture("_MainTex", value); }
-        public Color color { get => m_Props.TryGetValue("_Color", out var v) ? (Color)v : Color.white; set => m_Props["_Color"] = value; }
         public void SetTexture(string n, Texture t) { m_Props[n] = t; }
         public Texture GetTexture(string n) => m_Props.TryGetValue(n, out var v) ? v as Texture : null;
         public void SetFloat(string n, float f) { m_Props[n] = f; }
-        public float GetFloat(string n) => m_Props.TryGetValue(n, out var v) && v is float f ? f : 0f;
         internal override Object CloneAsset() => new Material(this);
     }
 
@@ -34,9 +32,7 @@ namespace UnityEngine
         public Vector3[] vertices { get; set; } = new Vector3[0];
         public Vector3[] normals { get; set; } = new Vector3[0];
         public Vector2[] uv { get; set; } = new Vector2[0];
-        public Color[] colors { get; set; } = new Color[0];
         public int[] triangles { get; set; } = new int[0];
-        public void Clear() { vertices = new Vector3[0]; normals = new Vector3[0]; uv = new Vector2[0]; colors = new Color[0]; triangles = new int[0]; }
         public void RecalculateNormals() { var n = new Vector3[vertices.Length]; for (int i = 0; i < n.Length; i++) n[i] = Vector3.back; normals = n; }
     }
 

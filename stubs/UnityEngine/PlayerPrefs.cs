@@ -35,12 +35,8 @@ namespace UnityEngine
         public static void SetString(string key, string value) { Remove(key); S.Strings[key] = value ?? ""; Save(); }
         public static int GetInt(string key) { return GetInt(key, 0); }
         public static int GetInt(string key, int defaultValue) { return S.Ints.TryGetValue(key, out var v) ? v : defaultValue; }
-        public static float GetFloat(string key) { return GetFloat(key, 0f); }
         public static float GetFloat(string key, float defaultValue) { return S.Floats.TryGetValue(key, out var v) ? v : defaultValue; }
-        public static string GetString(string key) { return GetString(key, ""); }
         public static string GetString(string key, string defaultValue) { return S.Strings.TryGetValue(key, out var v) ? v : defaultValue; }
         public static bool HasKey(string key) { return S.Ints.ContainsKey(key) || S.Floats.ContainsKey(key) || S.Strings.ContainsKey(key); }
-        public static void DeleteKey(string key) { Remove(key); Save(); }
-        public static void DeleteAll() { s_Store = new Store(); Save(); }
     }
 }

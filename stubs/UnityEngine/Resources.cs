@@ -19,9 +19,7 @@ namespace UnityEngine
     public partial class TextAsset : Object
     {
         readonly byte[] m_Bytes;
-        public TextAsset(string text) { m_Bytes = Encoding.UTF8.GetBytes(text ?? ""); }
         public TextAsset(byte[] bytes) { m_Bytes = bytes ?? new byte[0]; }
-        public byte[] bytes => m_Bytes;
         public string text => Utf8(m_Bytes);
         public override string ToString() => text;
         internal static string Utf8(byte[] b)

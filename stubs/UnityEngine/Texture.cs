@@ -6,7 +6,7 @@ using StbImageWriteSharp;
 
 namespace UnityEngine
 {
-    public enum TextureFormat { Alpha8 = 1, ARGB4444 = 2, RGB24 = 3, RGBA32 = 4, ARGB32 = 5, RGB565 = 7 }
+    public enum TextureFormat { RGB24 = 3, RGBA32 = 4, RGB565 = 7 }
 
     public partial class Texture : Object
     {
@@ -107,14 +107,6 @@ namespace UnityEngine
             using (var ms = new MemoryStream())
             {
                 new ImageWriter().WriteJpg(TopDownRgba(), m_W, m_H, StbImageWriteSharp.ColorComponents.RedGreenBlueAlpha, ms, quality);
-                return ms.ToArray();
-            }
-        }
-        public byte[] EncodeToPNG()
-        {
-            using (var ms = new MemoryStream())
-            {
-                new ImageWriter().WritePng(TopDownRgba(), m_W, m_H, StbImageWriteSharp.ColorComponents.RedGreenBlueAlpha, ms);
                 return ms.ToArray();
             }
         }

@@ -10,9 +10,7 @@ namespace UnityEngine
         public static float deltaTime => s_Delta;
         public static float unscaledTime => (float)s_Unscaled;
         public static float unscaledDeltaTime => s_UnscaledDelta;
-        public static float realtimeSinceStartup => (float)s_Unscaled;
         public static int frameCount => EngineLoop.Frame;
-        public static float timeScale { get => s_TimeScale; set => s_TimeScale = value < 0f ? 0f : value; }
 
         internal static void Advance(float dt)
         {

@@ -47,7 +47,6 @@ namespace UnityEngine
 
         public string url { get; private set; }
         public bool isDone => m_Done;
-        public float progress => m_Done ? 1f : 0f;
         public override bool keepWaiting => !m_Done;
         public string error => m_Done ? m_Error : null;
         public byte[] bytes => m_Done ? m_Bytes : new byte[0];

@@ -5,8 +5,6 @@ namespace UnityEngine.SceneManagement
     {
         internal string m_Name;
         public string name => m_Name;
-        public int buildIndex => EngineLoop.s_SceneOrder.IndexOf(m_Name);
-        public bool IsValid() => !string.IsNullOrEmpty(m_Name);
     }
 
     public static partial class SceneManager
