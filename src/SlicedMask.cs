@@ -39,7 +39,7 @@ public class SlicedMask : MonoBehaviour
             _width = (int) panel.width + border;
             _height = (int) panel.height;
                 
-            Texture2D _mask = Slicer.Slice(maskTexture, left, right, bottom, top,
+            Texture2D _mask = Slicer.Slice(maskTexture, left, right, top, bottom,
                 (int) (_width * pixelSize), (int) (_height * pixelSize));
             panel.clipTexture = _mask;
             mainMask = _mask;

@@ -7,8 +7,6 @@ public static class Slicer {
     /// the centre is filled with one colour.
     /// </summary>
     public static Texture2D Slice(Texture2D victim, int left, int right, int top, int bottom, int width, int height) {
-        // The callers pass bottom then top into the parameters named top then bottom; the body
-        // uses them by these names.
         Texture2D mask = new Texture2D(width, height, victim.format, false);
 
         // Fills the centre with the source pixel just inside the bottom-left corner.
@@ -16,11 +14,11 @@ public static class Slicer {
         //angles
         Color[] pix = victim.GetPixels(0, 0, left, bottom);
         mask.SetPixels(0, 0, left, bottom, pix);
-        pix = victim.GetPixels(victim.width - right - 1, 0, right, bottom);
+        pix = victim.GetPixels(victim.width - right, 0, right, bottom);
         mask.SetPixels(width - right, 0, right, bottom, pix);
-        pix = victim.GetPixels(0, victim.height - top - 1, left, top);
+        pix = victim.GetPixels(0, victim.height - top, left, top);
         mask.SetPixels(0, height - top, left, top, pix);
-        pix = victim.GetPixels(victim.width - right - 1, victim.height - top - 1, right, top);
+        pix = victim.GetPixels(victim.width - right, victim.height - top, right, top);
         mask.SetPixels(width - right, height - top, right, top, pix);
 
         //horisontal

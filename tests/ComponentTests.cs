@@ -159,11 +159,15 @@ public class ComponentTests
     {
         Fresh();
         SlicedMask.mainMask = null;
-        Texture2D source = new Texture2D(10, 10);
-        source.SetPixels(Enumerable.Repeat(Color.white, 100).ToArray());
-        source.SetPixel(0, 0, Color.red);
-        source.SetPixel(9, 9, Color.blue);
-        source.SetPixel(4, 4, Color.black);
+        // Each source pixel's colour tells its position.
+        Texture2D source = new Texture2D(12, 12);
+        for (int y = 0; y < 12; y++)
+        {
+            for (int x = 0; x < 12; x++)
+            {
+                source.SetPixel(x, y, new Color(x / 11f, y / 11f, 0f, 1f));
+            }
+        }
         source.Apply();
         UIPanel first = Mask(source, true), second = Mask(source, true), off = Mask(source, false);
         EngineLoop.Run(0.1f);
@@ -171,7 +175,17 @@ public class ComponentTests
         EngineLoop.Run(0.2f);
         Texture2D mask = first.clipTexture;
         Assert.Equal(new[] { 302, 200 }, new[] { mask.width, mask.height });
-        Assert.Equal(new[] { Color.red, Color.black, Color.white }, new[] { mask.GetPixel(0, 0), mask.GetPixel(151, 100), mask.GetPixel(301, 199) });
+        // Insets left 2, right 3, bottom 1, top 4: corners as in the source, edge bands repeat the
+        // source's first inner column or row, the centre takes the pixel just inside the bottom-left.
+        for (int y = 0; y < 200; y++)
+        {
+            for (int x = 0; x < 302; x++)
+            {
+                bool inX = x >= 2 && x < 299, inY = y >= 1 && y < 196;
+                Color expected = inX && inY ? source.GetPixel(3, 2) : source.GetPixel(inX ? 2 : x < 2 ? x : x - 290, inY ? 1 : y < 1 ? y : y - 188);
+                Assert.True(expected == mask.GetPixel(x, y), "mask pixel " + x + "," + y);
+            }
+        }
         Assert.Same(mask, second.clipTexture);
         Assert.Null(off.clipTexture);
     }
@@ -183,7 +197,10 @@ public class ComponentTests
         SlicedMask mask = panel.gameObject.AddComponent<SlicedMask>();
         mask.panel = panel;
         mask.maskTexture = source;
-        mask.left = mask.right = mask.bottom = mask.top = 3;
+        mask.left = 2;
+        mask.right = 3;
+        mask.bottom = 1;
+        mask.top = 4;
         mask.IsEnabled = enabled;
         return panel;
     }
