@@ -88,7 +88,7 @@ public class AdsAndAnalyticsTests
 
     /// <summary>
     /// The unlock dialog shows the video only when the Java side's videoState is 2 (Ready); 0 is
-    /// Idle, 1 Loading. Set before the tap: the dialog's once-a-second wait ends with the dialog.
+    /// Idle, 1 Loading. Set before the tap.
     /// </summary>
     [Theory]
     [InlineData(0, false)]

@@ -94,6 +94,11 @@ public class StartUpAndMenuTests
         Assert.All(Tiles(), t => Assert.True(t.unlock && !t.lockImg.activeSelf));
         Assert.True(GameHarness.View<MainMenuView>().lockVideo.activeSelf);
         Assert.True(GameHarness.Logged("com.torvavik.advertise.AdvertiseProxy.getStatic videoState()"));
+        GameHarness.Run(2f);
+        Assert.False(GameHarness.Logged("ShowVideoAdvertising()"));
+        new AndroidJavaClass("com.torvavik.advertise.AdvertiseProxy").SetStatic("videoState", 2);
+        GameHarness.Run(1.1f);
+        Assert.True(GameHarness.Logged("com.torvavik.advertise.AdvertiseProxy.callStatic ShowVideoAdvertising()"));
         GameHarness.Tap(video);
         Assert.IsType<MainMenuViewController>(GameHarness.Top);
 

@@ -50,8 +50,8 @@ namespace PuzzleGame.Game.UI
         /// </summary>
         void OnOpenVideo(GameObject sender)
         {
-            // Runs on the view's component so the wait is not tied to this controller.
-            viewBase.StartCoroutine(WaitVideo());
+            // Runs on the ad manager, which outlives the dialog and every scene load.
+            AdvertiseManager.Instance.StartCoroutine(WaitVideo());
 
             PlayerPrefs.SetInt("OpenVideo", 1);
 
