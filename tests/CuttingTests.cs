@@ -9,7 +9,8 @@ public class CuttingTests
     /// <summary>
     /// The cut pieces of a 6x4 game tile the picture: each pixel is opaque in exactly one piece
     /// (a seam of a couple of pixels is let pass where two pieces meet), every inner edge has a tab,
-    /// and along the picture's border each piece keeps its own cell up to the corners.
+    /// the tabs point both ways, and along the picture's border each piece keeps its own cell up to
+    /// the corners.
     /// </summary>
     [Fact]
     public void ThePiecesTileThePictureWithTabbedInnerEdgesAndStraightOuterEdges()
@@ -64,17 +65,22 @@ public class CuttingTests
         }
         Assert.True(faults.Count == 0, faults.Count + " faults, e.g. " + string.Join("; ", faults.Take(5)));
 
+        // Each inner edge's direction, and whether its tab lies in the second piece's cell.
+        List<(bool, bool)> ways = new List<(bool, bool)>();
         for (int id = 0; id < cols * rows; id++)
         {
-            if ((id + 1) % cols != 0)
+            foreach (int next in new[] { (id + 1) % cols != 0 ? id + 1 : -1, id + cols < cols * rows ? id + cols : -1 })
             {
-                Assert.True(Tab(owner, w, ps, id, id + 1, cols) > ps * ps / 50, "no tab between pieces " + id + " and " + (id + 1));
-            }
-            if (id + cols < cols * rows)
-            {
-                Assert.True(Tab(owner, w, ps, id, id + cols, cols) > ps * ps / 50, "no tab between pieces " + id + " and " + (id + cols));
+                if (next < 0)
+                {
+                    continue;
+                }
+                int into = Tab(owner, w, ps, next, id, cols), back = Tab(owner, w, ps, id, next, cols);
+                Assert.True(Mathf.Max(into, back) > ps * ps / 100, "no tab between pieces " + id + " and " + next);
+                ways.Add((next == id + 1, into > back));
             }
         }
+        Assert.True(ways.Distinct().Count() == 4, "the tabs of one direction all point the same way: " + string.Join(" ", ways));
     }
 
     /// <summary>
@@ -97,20 +103,18 @@ public class CuttingTests
     }
 
     /// <summary>
-    /// Pixels of one piece's cell owned by the other piece, either way round.
+    /// Pixels of piece a's cell owned by its neighbour b in the middle fifth along their edge, where
+    /// the tab stands and the edge's shallower swing the other way does not.
     /// </summary>
     private static int Tab(int[] owner, int w, int ps, int a, int b, int cols)
     {
-        int count = 0;
-        foreach (int[] pair in new[] { new[] { a, b }, new[] { b, a } })
+        int count = 0, x0 = a % cols * ps, y0 = a / cols * ps;
+        for (int y = y0; y < y0 + ps; y++)
         {
-            int x0 = pair[0] % cols * ps, y0 = pair[0] / cols * ps;
-            for (int y = y0; y < y0 + ps; y++)
+            for (int x = x0; x < x0 + ps; x++)
             {
-                for (int x = x0; x < x0 + ps; x++)
-                {
-                    count += owner[y * w + x] == pair[1] ? 1 : 0;
-                }
+                int along = Mathf.Abs(a - b) == 1 ? y - y0 : x - x0;
+                count += along * 5 >= ps * 2 && along * 5 < ps * 3 && owner[y * w + x] == b ? 1 : 0;
             }
         }
         return count;

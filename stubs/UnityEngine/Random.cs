@@ -1,19 +1,17 @@
-// Stand-in for the engine's Random (UnityEngine): a seeded, repeatable xorshift generator; a fixed seed after EngineLoop.Reset.
+// Stand-in for the engine's Random (UnityEngine): a seeded, repeatable xorshift generator whose seed reads back its current state; a fixed seed after EngineLoop.Reset.
 namespace UnityEngine
 {
     public static partial class Random
     {
         const int DefaultSeed = 12345;
         static uint s_X, s_Y, s_Z, s_W;
-        static int s_Seed;
         static Random() { InitState(DefaultSeed); }
 
         public static void InitState(int seed)
         {
-            s_Seed = seed;
             s_X = (uint)seed; s_Y = s_X * 1812433253u + 1u; s_Z = s_Y * 1812433253u + 1u; s_W = s_Z * 1812433253u + 1u;
         }
-        public static int seed { get => s_Seed; set => InitState(value); }
+        public static int seed { get => (int)s_X; set => InitState(value); }
         internal static void ResetSeed() { InitState(DefaultSeed); }
 
         static uint Next()
