@@ -99,7 +99,7 @@ public class PuzzleState
         {
 			XmlSerializer serializer = new XmlSerializer(typeof(PuzzleState));
 
-			Stream stream = new FileStream(path, FileMode.Open);
+			using Stream stream = new FileStream(path, FileMode.Open);
             var savedGameFile = serializer.Deserialize(stream) as PuzzleState;
 			stream.Close();
 

@@ -57,8 +57,8 @@ public static class SaveGameManager
             saves.Add(new SavedGameFile(f.FullName, f.LastWriteTimeUtc	));		
         }
 
-		// Newest first; the millisecond difference is cast to int.
-		saves.Sort((SavedGameFile s1, SavedGameFile s2) => (int)(s2.lastUpdated - s1.lastUpdated).TotalMilliseconds);
+		// Newest first.
+		saves.Sort((SavedGameFile s1, SavedGameFile s2) => s2.lastUpdated.CompareTo(s1.lastUpdated));
 
         return saves;
     }

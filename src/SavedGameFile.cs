@@ -55,8 +55,7 @@ public class SavedGameFile
 
     private void setGameStateAsNew()
     {
-        // Checks the bare file name, without storage path or extension.
-        if (!System.IO.File.Exists(GetFilename()))
+        if (!System.IO.File.Exists(SaveGameManager.GetFullPath(GetFilename())))
         {
             completed = false;   
         }

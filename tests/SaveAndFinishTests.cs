@@ -77,6 +77,7 @@ public class SaveAndFinishTests
         });
         Assert.Equal("Default_0_0_completed_rotation", Assert.Single(SaveFiles()));
         Assert.True(SavedState().completed);
+        Assert.True(SaveGameManager.GetState().completed);
         Assert.Equal(1, PlayerPrefs.GetInt("sessionFinishedPuzzles"));
 
         // The fourth win asks for a rating first.

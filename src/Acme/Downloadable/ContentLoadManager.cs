@@ -39,7 +39,7 @@ namespace Acme.Downloadable
 
         private IEnumerator LoadLocalJson()
         {
-#if UNITY_ANDROID
+#if UNITY_ANDROID || !UNITY_EDITOR
             string localJson = UnityEngine.Resources.Load<TextAsset>(StartingSetsConfigPath).text;
 #else
 			string localJson = File.ReadAllText(Application.dataPath + "/Resources/" + StartingSetsConfigPath + ".bytes");
@@ -67,6 +67,8 @@ namespace Acme.Downloadable
             }
             catch(System.Exception)
             {
+                if (file != null)
+                    file.Close();
                 PictureSave.Instance = new PictureSave();
                 SavePictureSave();
             }
@@ -114,6 +116,8 @@ namespace Acme.Downloadable
             CreateDirectory(Path.GetDirectoryName(to));
             WWW www = new WWW(from);
             yield return www;
+            if (!string.IsNullOrEmpty(www.error))
+                yield break;
             File.WriteAllBytes(to, www.bytes);
             FileUtils.SetNoBackupFlag(to);
         }
