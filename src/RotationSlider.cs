@@ -42,8 +42,8 @@ public class RotationSlider : MonoBehaviour
     }
 
     /// <summary>
-    /// A programmatic set that changes the slider suppresses the change listener once in
-    /// ReplacePicture.
+    /// A programmatic set does not notify the change listener: neither the slider's own change
+    /// nor the refresh at the end.
     /// </summary>
     public void SetValue(bool isEnabled)
     {
@@ -62,6 +62,7 @@ public class RotationSlider : MonoBehaviour
             slider.value = 0f;
             lastSettedValue = false;
         }
+        settedValue = true;
         ReplacePicture();
     }
 

@@ -207,7 +207,7 @@ public class ComponentTests
 
     /// <summary>
     /// Sliding it off swaps the sprites, stores the choice and tells the listener; a value set from
-    /// code does the same and tells it once, not once more for the slider's own change.
+    /// code, changed or not, does the same but does not tell it.
     /// </summary>
     [Fact]
     public void RotationSliderSwapsSpritesAndStoresTheChoice()
@@ -226,7 +226,8 @@ public class ComponentTests
         Assert.Equal(new object[] { 1, "button_off_1", "button_on_1", UIBasicSprite.Flip.Horizontally, false, false },
             new object[] { told, rotation.rotationEnabled.spriteName, rotation.rotationDisabled.spriteName, rotation.rotationEnabled.flip, SettingsManager.GetBoolean("is_rotation_enabled"), GameState.GetRotation() });
         rotation.SetValue(true);
-        Assert.Equal(new object[] { 2, "button_on_1", "button_off_1", UIBasicSprite.Flip.Nothing, true, true },
+        rotation.SetValue(true);
+        Assert.Equal(new object[] { 1, "button_on_1", "button_off_1", UIBasicSprite.Flip.Nothing, true, true },
             new object[] { told, rotation.rotationEnabled.spriteName, rotation.rotationDisabled.spriteName, rotation.rotationEnabled.flip, SettingsManager.GetBoolean("is_rotation_enabled"), GameState.GetRotation() });
     }
 

@@ -35,6 +35,12 @@ public class NavigationTests
         GameHarness.Back();
         GameHarness.Tap(GameHarness.View<QuitView>().btnYes);
         Assert.True(EngineLoop.QuitRequested);
+
+        // Popping the last screen on the stack shows the root, the loading view, again.
+        GameHarness.Tap(GameHarness.View<QuitView>().btnNo);
+        NavigationController.PopViewController();
+        Assert.Null(GameHarness.Top);
+        Assert.True(Object.FindObjectOfType<LoadingView>().gameObject.activeSelf);
     }
 
     /// <summary>

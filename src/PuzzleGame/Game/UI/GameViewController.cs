@@ -88,7 +88,7 @@ namespace PuzzleGame.Game.UI
             UIEventListener.Get(gameView.btnOpenWin).onPress = null;
             UIEventListener.Get(gameView.btnOpenHelp).onClick = null;
             UIEventListener.Get(gameView.btnViewHelp).onClick = null;
-            UIEventListener.Get(gameView.helpPanelOverlay).onClick = null;
+            UIEventListener.Get(gameView.helpPanelOverlay).onPress = null;
             UIEventListener.Get(gameView.tapToContinue).onClick = null;
             gameView.isViewActive = false;
         }

@@ -96,6 +96,7 @@ namespace PuzzleGame.Game.UI
 		    tex.Apply();
 		    // Encode texture into JPG and write the file in Application.persistentDataPath
 		    byte[] bytes = tex.EncodeToJPG();
+		    NGUITools.Destroy(tex);
 			string path = Application.persistentDataPath + "/Screenshot.jpg";
 		    // The file is overwritten on every share, so only the latest screenshot is kept.
 		    File.WriteAllBytes(path, bytes);

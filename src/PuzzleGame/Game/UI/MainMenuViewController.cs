@@ -126,9 +126,7 @@ namespace PuzzleGame.Game.UI
 					secondTimer--;
 				}
 				
-				// If the request finishes in the last polled second, the counter is already zero,
-				// so that response is still discarded.
-				if (secondTimer <= 0)
+				if (!www.isDone)
 				{
 					done = false;
 				}
@@ -151,6 +149,7 @@ namespace PuzzleGame.Game.UI
 					}
 					viewBase.btnShop.SetActive(m_activeCount > 0);
 				}
+				www.Dispose();
 			}
 		}
 

@@ -99,15 +99,12 @@ namespace Shared.Engine.UI {
 
             ViewControllerBase viewController = popViewControllerPrivate();
 
-            // An empty stack makes the pop return the root, which is then shown again and not left
-            // hidden.
-            if (viewController == rootViewController) {
+            // Once the stack is empty the root is shown again and not left hidden.
+            if (isStackEmpty) {
                 topViewController = null;
                 setViewControllerVisibility(rootViewController, true);
             }
             else {
-                // Peek throws if the pop just emptied the stack, because the root is not stored on
-                // it.
                 topViewController = viewControllersStack.Peek();
                 setViewControllerVisibility(topViewController, true);
 
