@@ -178,7 +178,8 @@ public class AdvertisingLibraryTests
 
     /// <summary>
     /// Show answers NoAdvertise unless READY came; after READY it calls showAd once and answers
-    /// once: Success after SHOWED or REWARD, else Fail after 5 s. Then the ad is used up.
+    /// once: Success after SHOWED or REWARD (even one that comes after 4 s), else Fail after 5 s.
+    /// Then the ad is used up.
     /// </summary>
     [Theory]
     [InlineData("INTERSTITIAL", null, null, Result.NoAdvertise)]
@@ -186,13 +187,15 @@ public class AdvertisingLibraryTests
     [InlineData("INTERSTITIAL", "READY", "SHOWED", Result.Success)]
     [InlineData("VIDEO", "READY", "REWARD", Result.Success)]
     [InlineData("VIDEO", "READY", null, Result.Fail)]
-    public void ShowFollowsTheState(string kind, string state, string answer, Result expected)
+    [InlineData("INTERSTITIAL", "READY", "SHOWED", Result.Success, 4f)]
+    public void ShowFollowsTheState(string kind, string state, string answer, Result expected, float after = 0f)
     {
         IAdvertiseProvider ad = Provider(0, kind);
         if (state != null) Send(kind, state);
         List<Result> got = new List<Result>();
         ad.Show(got.Add);
         Assert.Equal(state == "READY" ? 1 : 0, Calls(kind, "showAd"));
+        EngineLoop.Run(after);
         if (answer != null) Send(kind, answer);
         EngineLoop.Run(6f);
         ad.Show(got.Add);

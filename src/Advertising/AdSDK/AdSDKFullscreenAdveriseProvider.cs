@@ -20,6 +20,7 @@ namespace Advertising.AdSDK
         private AdState _currentState;
         private Action<Result> _preloadAction;
         private Action<Result> _onShowResult;
+        private Coroutine _failTimer;
 	    private readonly bool _autopreload;
 
         #endregion
@@ -50,8 +51,8 @@ namespace Advertising.AdSDK
         }
 
         /// <summary>
-        /// A safety net started on every show. If no SHOWED or REWARD result comes within 5 s, the
-        /// caller gets Fail.
+        /// A safety net started on every show and stopped by SHOWED or REWARD. If neither comes
+        /// within 5 s, the caller gets Fail.
         /// </summary>
         private IEnumerator FailTimer(float time)
         {
@@ -87,7 +88,7 @@ namespace Advertising.AdSDK
             // ad.
             _currentState = AdState.Idle;
             _onShowResult = onShowResult;
-            _sdk.StartCoroutine(FailTimer(5f));
+            _failTimer = _sdk.StartCoroutine(FailTimer(5f));
 
             // Reloads 5 s after showing. _Preload accepts this because the state is now Idle.
             if (_autopreload)
@@ -166,10 +167,12 @@ namespace Advertising.AdSDK
                     break;
                 case "REWARD":
                     // REWARD settles almost at once. SHOWED waits 2 s, so a REWARD that follows a
-                    // SHOWED wins.
+                    // SHOWED wins. Either stops the fail timer.
+                    if (_failTimer != null) _sdk.StopCoroutine(_failTimer);
                     _sdk.StartCoroutine(DismissTimer(0.01f));
                     break;
                 case "SHOWED":
+                    if (_failTimer != null) _sdk.StopCoroutine(_failTimer);
                     _sdk.StartCoroutine(DismissTimer(2f));
                     break;
                 default:
