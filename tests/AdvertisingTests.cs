@@ -269,9 +269,13 @@ public class AdvertisingLibraryTests
         sdk.onInterstitialClosed();
         ads.Video().Preload(got.Add);
         sdk.onRewardedVideoFailedToLoad();
+        sdk.onRewardedVideoLoaded(false);
+        ads.Video().Show(got.Add);
+        sdk.onRewardedVideoClosed(true);
+        sdk.onRewardedVideoFinished(1, "coins");
         ads.Banner().Show(BannerPosition.HorizontalBottomCenter);
-        Assert.Equal(new[] { Result.NoAdvertise, Result.GlobalError, Result.Success, Result.Success, Result.NoAdvertise }, got);
-        Assert.Equal(new[] { "Appodeal.cache(1)", "Appodeal.show(1)", "Appodeal.cache(128)", "Appodeal.show(8)" },
+        Assert.Equal(new[] { Result.NoAdvertise, Result.GlobalError, Result.Success, Result.Success, Result.NoAdvertise, Result.Success }, got);
+        Assert.Equal(new[] { "Appodeal.cache(1)", "Appodeal.show(1)", "Appodeal.cache(128)", "Appodeal.show(128)", "Appodeal.show(8)" },
             EngineLoop.Log.Where(l => l.StartsWith("Appodeal.cache") || l.StartsWith("Appodeal.show")));
         Assert.Null(ads.Native());
     }

@@ -80,14 +80,13 @@ namespace Advertising.AppoD
         }
 
         /// <summary>
-        /// Closing always reports Fail, even when finished is true. A watched video can therefore
-        /// raise Success and then Fail, so subscribers must handle both.
+        /// Closing reports Success when the video was watched to the end (finished), else Fail.
         /// </summary>
         public void onRewardedVideoClosed(bool finished)
         {
             if (OnVideoShowResult == null)
 				return;
-			OnVideoShowResult(Enums.Result.Fail);
+			OnVideoShowResult(finished ? Enums.Result.Success : Enums.Result.Fail);
         }
         #endregion
 
