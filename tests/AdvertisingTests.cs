@@ -174,6 +174,8 @@ public class AdvertisingLibraryTests
 
         new AdvertiseManager(0).Controller.Native().SendImpression(3);
         Assert.Contains(Proxy + "nativeAd.call sendImpression(3)", EngineLoop.Log);
+        new AdvertiseManager(0).Controller.Native().IsPackageExists("com.example.game");
+        Assert.Contains(Proxy + "nativeAd.call isPackageExists(com.example.game)", EngineLoop.Log);
     }
 
     /// <summary>

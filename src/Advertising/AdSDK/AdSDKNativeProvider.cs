@@ -73,8 +73,7 @@ namespace Advertising.AdSDK
         /// <inheritdoc />
         public bool IsPackageExists(string package)
         {
-            // The package argument is not passed to the bridge; only the method name is sent.
-            return _bridge.Invoke<bool>("isPackageExists");
+            return _bridge.Invoke<bool>("isPackageExists", package);
         }
     }
 }

@@ -26,9 +26,9 @@ namespace Advertising.AdSDK
             _javaObject.Call(method, value);
         }
 
-        public T Invoke<T>(string method)
+        public T Invoke<T>(string method, params object[] value)
         {
-            return _javaObject.Call<T>(method);
+            return _javaObject.Call<T>(method, value);
         }
 
         public T Get<T>(string method)

@@ -7,7 +7,7 @@ namespace Extentons.Bridge
 		/// <summary>
 		/// Generic overloads return a typed value from the named native method.
 		/// </summary>
-		T Invoke<T>(string method);
+		T Invoke<T>(string method, params object[] value);
 		T Get<T>(string method);
 	}
 }
