@@ -35,10 +35,9 @@ namespace Torvavik.Advertise
             else
             {
                 DestroyImmediate(this.gameObject);
+                return;
             }
 
-            // This setup still runs after a duplicate is destroyed in the same Awake, because the
-            // branch above does not return.
             TorvavikProvider torvavikProvider = new TorvavikProvider();
             _bannerProvider = torvavikProvider;
             _interstitialProvider = torvavikProvider;

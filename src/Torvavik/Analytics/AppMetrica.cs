@@ -76,10 +76,11 @@ namespace Torvavik.Analytics
 
         public static void SendEventJson(string eventName, string param)
         {
-            // A new AndroidJavaClass is created on every call, and the JSON string is forwarded
-            // unparsed.
+            // A new AndroidJavaClass is created and disposed on every call, and the JSON string is
+            // forwarded unparsed.
             AndroidJavaClass jc = new AndroidJavaClass(JavaClassPath);
             jc.CallStatic("SendEventJson", eventName, param);
+            jc.Dispose();
         }
 
         /// <summary>
@@ -92,6 +93,7 @@ namespace Torvavik.Analytics
             // The params array crosses into Java as a string array, one element per parameter, in
             // the order given.
             jc.CallStatic("SendEvent", eventName, parametrs);
+            jc.Dispose();
         }
     }
 }
