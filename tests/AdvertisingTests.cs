@@ -174,11 +174,14 @@ public class AdvertisingLibraryTests
 
         new AdvertiseManager(0).Controller.Native().SendImpression(3);
         Assert.Contains(Proxy + "nativeAd.call sendImpression(3)", EngineLoop.Log);
+        new AdvertiseManager(0).Controller.Native().IsPackageExists("com.example.game");
+        Assert.Contains(Proxy + "nativeAd.call isPackageExists(com.example.game)", EngineLoop.Log);
     }
 
     /// <summary>
     /// Show answers NoAdvertise unless READY came; after READY it calls showAd once and answers
-    /// once: Success after SHOWED or REWARD, else Fail after 5 s. Then the ad is used up.
+    /// once: Success after SHOWED or REWARD (even one that comes after 4 s), else Fail after 5 s.
+    /// Then the ad is used up.
     /// </summary>
     [Theory]
     [InlineData("INTERSTITIAL", null, null, Result.NoAdvertise)]
@@ -186,13 +189,15 @@ public class AdvertisingLibraryTests
     [InlineData("INTERSTITIAL", "READY", "SHOWED", Result.Success)]
     [InlineData("VIDEO", "READY", "REWARD", Result.Success)]
     [InlineData("VIDEO", "READY", null, Result.Fail)]
-    public void ShowFollowsTheState(string kind, string state, string answer, Result expected)
+    [InlineData("INTERSTITIAL", "READY", "SHOWED", Result.Success, 4f)]
+    public void ShowFollowsTheState(string kind, string state, string answer, Result expected, float after = 0f)
     {
         IAdvertiseProvider ad = Provider(0, kind);
         if (state != null) Send(kind, state);
         List<Result> got = new List<Result>();
         ad.Show(got.Add);
         Assert.Equal(state == "READY" ? 1 : 0, Calls(kind, "showAd"));
+        EngineLoop.Run(after);
         if (answer != null) Send(kind, answer);
         EngineLoop.Run(6f);
         ad.Show(got.Add);
@@ -266,9 +271,13 @@ public class AdvertisingLibraryTests
         sdk.onInterstitialClosed();
         ads.Video().Preload(got.Add);
         sdk.onRewardedVideoFailedToLoad();
+        sdk.onRewardedVideoLoaded(false);
+        ads.Video().Show(got.Add);
+        sdk.onRewardedVideoClosed(true);
+        sdk.onRewardedVideoFinished(1, "coins");
         ads.Banner().Show(BannerPosition.HorizontalBottomCenter);
-        Assert.Equal(new[] { Result.NoAdvertise, Result.GlobalError, Result.Success, Result.Success, Result.NoAdvertise }, got);
-        Assert.Equal(new[] { "Appodeal.cache(1)", "Appodeal.show(1)", "Appodeal.cache(128)", "Appodeal.show(8)" },
+        Assert.Equal(new[] { Result.NoAdvertise, Result.GlobalError, Result.Success, Result.Success, Result.NoAdvertise, Result.Success }, got);
+        Assert.Equal(new[] { "Appodeal.cache(1)", "Appodeal.show(1)", "Appodeal.cache(128)", "Appodeal.show(128)", "Appodeal.show(8)" },
             EngineLoop.Log.Where(l => l.StartsWith("Appodeal.cache") || l.StartsWith("Appodeal.show")));
         Assert.Null(ads.Native());
     }
