@@ -4,8 +4,9 @@ using UnityEngine;
 using UnityThreading;
 
 /// <summary>
-/// Steps through the sprite names in mSpriteNames on a background thread created from Awake,
-/// setting one sprite name per elapsed frame interval.
+/// Steps through the sprite names in mSpriteNames from a background thread created from Awake,
+/// which hands each step to the main thread once a frame, setting one sprite name per elapsed frame
+/// interval, until the component is destroyed.
 /// </summary>
 public class CustomAnimator : MonoBehaviour
 {
@@ -59,6 +60,11 @@ public class CustomAnimator : MonoBehaviour
     
     public event Callback callbackCompleted;
 
+    // The engine places the component through this one, so the fields above take their values.
+    public CustomAnimator()
+    {
+    }
+
     public CustomAnimator(Callback Completed)
     {
         this.callbackCompleted += Completed;
@@ -68,8 +74,18 @@ public class CustomAnimator : MonoBehaviour
     {
         if (mSprite == null)
             mSprite = GetComponent<UISprite>();
+        // The frames are the atlas's sprites whose names start with the prefix, in name order.
+        if (mSprite != null && mSprite.atlas != null)
+            foreach (UISpriteData sprite in mSprite.atlas.spriteList)
+                if (sprite.name.StartsWith(mPrefix)) mSpriteNames.Add(sprite.name);
+        mSpriteNames.Sort();
 
-        CustomAnimatorStart(callbackCompleted);    
+        RunCreateToBackground();
+    }
+
+    void OnDestroy()
+    {
+        thread.Exit();
     }
 	
     /// <summary>
@@ -86,37 +102,41 @@ public class CustomAnimator : MonoBehaviour
     }
     private void CreateStore(ActionThread thread)
     {
-        while (true)
+        while (!thread.ShouldStop)
         {
-            // Nothing advances until there are at least two frames and a positive frame rate, so a
-            // single sprite is never swapped.
-            if (mActive && mSpriteNames.Count > 1 && Application.isPlaying && mFPS > 0)
+            // Each step runs on the main thread, once a frame; the thread waits for it.
+            thread.DispatchAndWait(() =>
             {
-                // Capping each step at one second stops a long stall from queuing many frame
-                // advances at once.
-                mDelta += Mathf.Min(1f, RealTime.deltaTime);
-                float rate = 1f / mFPS;
-
-                // Advances one frame per whole interval held in mDelta. At 30 fps the interval is
-                // about 0.033 s, so a delta of 0.1 s moves three frames.
-                while (rate < mDelta)
+                // Nothing advances until there are at least two frames and a positive frame rate, so a
+                // single sprite is never swapped; nor after the component is destroyed.
+                if (!thread.ShouldStop && mActive && mSpriteNames.Count > 1 && Application.isPlaying && mFPS > 0)
                 {
-                    mDelta = (rate > 0f) ? mDelta - rate : 0f;
+                    // Capping each step at one second stops a long stall from queuing many frame
+                    // advances at once.
+                    mDelta += Mathf.Min(1f, RealTime.deltaTime);
+                    float rate = 1f / mFPS;
 
-                    // On wrapping to frame 0, a non-looping animation turns itself inactive and
-                    // the first frame is not applied.
-                    if (++frameIndex >= mSpriteNames.Count)
+                    // Advances one frame per whole interval held in mDelta. At 30 fps the interval is
+                    // about 0.033 s, so a delta of 0.1 s moves three frames.
+                    while (rate < mDelta)
                     {
-                        frameIndex = 0;
-                        mActive = mLoop;
-                    }
-                    if (mActive)
-                    {
-                        mSprite.spriteName = mSpriteNames[frameIndex];
-                        if (mSnap) mSprite.MakePixelPerfect();
+                        mDelta = (rate > 0f) ? mDelta - rate : 0f;
+
+                        // On wrapping to frame 0, a non-looping animation turns itself inactive and
+                        // the first frame is not applied.
+                        if (++frameIndex >= mSpriteNames.Count)
+                        {
+                            frameIndex = 0;
+                            mActive = mLoop;
+                        }
+                        if (mActive)
+                        {
+                            mSprite.spriteName = mSpriteNames[frameIndex];
+                            if (mSnap) mSprite.MakePixelPerfect();
+                        }
                     }
                 }
-            }
+            });
         }
     }
 }

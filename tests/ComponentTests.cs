@@ -27,18 +27,31 @@ public class ComponentTests
     }
 
     /// <summary>
-    /// The animator has only a constructor with a parameter, which the engine does not run; its
-    /// Awake takes the sprite beside it and starts the background loop (on a second animator, whose
-    /// name list is empty, so the loop never changes a sprite, as its code says).
+    /// The animator's Awake takes the sprite beside it and its atlas's "loafing_" frames; its
+    /// thread then steps them once a frame, on the main thread, until the animator is destroyed.
     /// </summary>
     [Fact]
     public void SpriteAnimatorTakesItsSpriteWhenPlaced()
     {
         Fresh();
         UISprite sprite = Child<UISprite>(null, "Spinner");
+        sprite.atlas = sprite.gameObject.AddComponent<UIAtlas>();
+        sprite.atlas.spriteList = new[] { "idle", "loafing_0", "loafing_1", "loafing_2", "loafing_3", "loafing_4" }.Select(n => new UISpriteData { name = n }).ToList();
+        sprite.spriteName = "idle";
         CustomAnimator animator = sprite.gameObject.AddComponent<CustomAnimator>();
-        EngineLoop.Run(0.2f);
         Assert.Same(sprite, typeof(CustomAnimator).GetField("mSprite", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(animator));
+        // Each frame shows the same sprite or the next one.
+        string[] shown = Enumerable.Range(0, 30).Select(i => { EngineLoop.Step(); System.Threading.Thread.Sleep(2); return sprite.spriteName; }).ToArray();
+        int[] at = shown.Select(n => n == "idle" ? 0 : n[8] - '0').ToArray();
+        Assert.True(at.Skip(1).Select((f, i) => (f - at[i] + 5) % 5 <= 1).All(b => b), string.Join(" ", shown));
+        Assert.True(shown.Distinct().Count() > 3, string.Join(" ", shown));
+        Object.Destroy(animator);
+        EngineLoop.Step();
+        string last = sprite.spriteName;
+        EngineLoop.Run(0.3f);
+        System.Threading.Thread.Sleep(20);
+        EngineLoop.Run(0.3f);
+        Assert.Equal(last, sprite.spriteName);
         Assert.DoesNotContain(EngineLoop.Log, l => l.StartsWith("Exception"));
     }
 

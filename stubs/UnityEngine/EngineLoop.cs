@@ -80,6 +80,7 @@ namespace UnityEngine
             RunInvokes();
             RunStarts();
             RunPhase("Update");
+            UnityThreading.UnityThreadHelper.ProcessTasks();
             TickCoroutines(false);
             RunPhase("LateUpdate");
             TickCoroutines(true);
