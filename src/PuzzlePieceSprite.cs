@@ -32,7 +32,8 @@ public class PuzzlePieceSprite : RectangleObject {
 	    TweeFlashingPuzzles = getGo().AddComponent<TweenFlashingPuzzles>();
 		TweeFlashingPuzzles.enabled = false;
 		TweeFlashingPuzzles.duration = 0.8f;
-		TweeFlashingPuzzles.from = -1;
+		// The value follows the flash curve: from 0 up to 0.2 and back.
+		TweeFlashingPuzzles.from = 0;
 		TweeFlashingPuzzles.to = 1;
 		TweeFlashingPuzzles.tweenFactor = 0;
 		_createCurveTweens();

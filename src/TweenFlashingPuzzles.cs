@@ -84,9 +84,9 @@ public class TweenFlashingPuzzles : UITweener
 
 	protected override void OnUpdate(float factor, bool isFinished)
 	{
-		// The tween factor runs 0 to 1, so the result is held inside [from, to]; with from 0.2 and
-		// to 0.8, a factor of 0.9 yields 0.8.
-		this.value = Mathf.Clamp(factor, from, to);
+		// The tween factor runs 0 to 1, taking the value from 'from' to 'to'; with from 0.2 and
+		// to 0.8, a factor of 0.5 yields 0.5.
+		this.value = Mathf.Lerp(from, to, factor);
 	}
 
 	public override void SetStartToCurrentValue()

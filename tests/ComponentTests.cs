@@ -55,6 +55,25 @@ public class ComponentTests
         Assert.DoesNotContain(EngineLoop.Log, l => l.StartsWith("Exception"));
     }
 
+    /// <summary>
+    /// The piece flash tween takes its value from its start to its end, here downwards.
+    /// </summary>
+    [Fact]
+    public void FlashTweenRunsFromItsStartToItsEnd()
+    {
+        Fresh();
+        UISprite sprite = Child<UISprite>(null, "Piece");
+        sprite.atlas = sprite.gameObject.AddComponent<UIAtlas>();
+        sprite.atlas.spriteMaterial = new Material(Shader.Find("Custom/Brightness"));
+        TweenFlashingPuzzles flash = sprite.gameObject.AddComponent<TweenFlashingPuzzles>();
+        flash.from = 1f;
+        flash.to = -1f;
+        EngineLoop.Run(0.5f);
+        Assert.InRange(flash.value, -0.2f, 0.2f);
+        EngineLoop.Run(0.6f);
+        Assert.Equal(-1f, flash.value);
+    }
+
     [Fact]
     public void PromoBannerSwapsEveryMinuteAndOpensTheShownApp()
     {
