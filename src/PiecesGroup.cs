@@ -124,8 +124,8 @@ public class PiecesGroup
 	public void catchNeighbors(Vector2 offset)
 	{
 		PuzzlePiece[] pieces = getMemberPieces();
-		// Collected ids can repeat when two members share a neighbour; the second hit finds the
-		// group already merged and adds nothing.
+		// Collected ids can repeat when two members share a neighbour; a hit on a piece already in
+		// this group is passed over.
 		int[] neighbors = new int[0];
 		foreach (PuzzlePiece pzl in pieces)
 		{
@@ -146,7 +146,7 @@ public class PiecesGroup
 
         foreach (PuzzlePiece piece in puzzlePieces)
         {
-            if (piece.onField && IsCoordinatesEquals(piece, ref offset))
+            if (piece.onField && piece.getGroup() != this && IsCoordinatesEquals(piece, ref offset))
             {
                 int[] ids = piece.getGroup().getMembers();
                 int curr_size = ids.Length;

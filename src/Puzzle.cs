@@ -405,9 +405,10 @@ public class Puzzle : MonoBehaviour
     {
         if (pauseStatus)
         {
-            foreach (PuzzlePiece piece in puzzlePieces)
-                if (piece.isContainerOverlay())
-                    piece.draggable.CancelDraggable();
+            if (puzzlePieces != null)
+                foreach (PuzzlePiece piece in puzzlePieces)
+                    if (piece != null && piece.isContainerOverlay())
+                        piece.draggable.CancelDraggable();
             if (SaveGameManager.state != null)
                 SaveGameManager.Save();
         }

@@ -345,9 +345,9 @@ public class PuzzlePiece : PuzzleElement
 		
         _tweenPosition.SetOnFinished(snapToTargetTweenCallback);
 
-		// The tween starts slightly short of the current position, which gives a small visible
-		// jump before the ease.
-		_tweenPosition.from = from * 0.98f;
+		// The tween starts a fiftieth of the way toward the target, a small visible step before
+		// the ease.
+		_tweenPosition.from = Vector2.Lerp(from, to, 0.02f);
 
 		_tweenPosition.PlayForward();
 	}

@@ -96,8 +96,8 @@ public static class TextureManipulation
 			}
 
 			// Walks left starting one before the seed, since the seed itself was handled by the
-			// right walk.
-			for (int i = head.x - 1; i >= 0; i--)
+			// right walk; only when the seed was filled, so the walk stays connected to it.
+			for (int i = head.x - 1; i >= 0 && checkTable[head.x + head.y * w] > 0; i--)
 			{
 				if (checkTable[i + head.y * w] > 0 || IsMoreTransparent(colors[i + head.y * w], victim)) break;
 				colors[i + head.y * w] = target;

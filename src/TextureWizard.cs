@@ -205,9 +205,9 @@ public static class TextureWizard {
 	public static void WuLine( Vector2 start, Vector2 end, Color color, int skipStart, int addEnd, bool ltr ) {
 		// Steps along the axis with the larger change, so the slope k stays within -1..1.
 		if( Mathf.Abs( start.x - end.x ) >= Mathf.Abs( start.y - end.y ) ) {
-			WuLine( start, end, color, 0, 1, 0, addEnd, ltr );
+			WuLine( start, end, color, 0, 1, skipStart, addEnd, ltr );
 		} else {
-			WuLine( start, end, color, 1, 0, 0, addEnd, ltr );
+			WuLine( start, end, color, 1, 0, skipStart, addEnd, ltr );
 		}
 	}
 
@@ -221,8 +221,8 @@ public static class TextureWizard {
 			to = Mathf.CeilToInt( end[main] + addEnd );
 			iterationSign = main < sec ? iterationSign : -iterationSign;
 		} else {
-			from = Mathf.FloorToInt( end[main] + skipStart );
-			to = Mathf.CeilToInt( start[main] + addEnd );
+			from = Mathf.FloorToInt( end[main] - addEnd );
+			to = Mathf.CeilToInt( start[main] - skipStart );
 			iterationSign = main < sec ? -iterationSign : iterationSign;
 		}
 		for( int delta = from; delta <= to; ++delta ) {
